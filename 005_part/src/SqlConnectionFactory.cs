@@ -1,0 +1,14 @@
+public class SqlConnectionFactory
+{
+    public SqlConnectionFactory()
+    {
+    }
+    /// <summary>
+    /// Returns an unopened connection; callers must call Open and dispose it.
+    /// </summary>
+    public static System.Data.SqlClient.SqlConnection CreateConnection()
+    {
+        System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection("server=(local);database=appdata;uid=sa;pwd=YOUR_PASSWORD;");
+        return conn;
+    }
+}

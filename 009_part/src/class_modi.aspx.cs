@@ -1,0 +1,72 @@
+using System;
+using System.Data.SqlClient;
+using System.Data;
+using System.IO;
+
+public partial class news_manage_admin_class_modi : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (Session["uname"] == null)//nomed login, then transfered to login page
+       {
+           Response.Redirect("../default.aspx");
+       }
+       if (!IsPostBack)
+       { 
+        TextBox1.Text = Request.QueryString["classname"];
+
+        SqlConnection conn = db.CreateConnection();
+        conn.Open();
+        string count = "select * from bigclass where bigclassname=@bigclassname";
+        SqlDataAdapter ada = new SqlDataAdapter(count, conn);
+        ada.SelectCommand.Parameters.AddWithValue("@bigclassname", this.TextBox1.Text);
+        DataSet ds = new DataSet();
+        ada.Fill(ds, "aa");
+
+        Label1.Text = ds.Tables["aa"].Rows[0]["bh"].ToString();
+        Label2.Text = this.TextBox1.Text;
+       }
+    }
+    protected void modi(object sender, EventArgs e)
+    {
+        //判断类别名是否为空
+        if (this.TextBox1.Text == "")
+        {
+            Response.Redirect("../error/news_error.htm");
+            return;
+        }
+
+        SqlConnection conn = db.CreateConnection();
+        conn.Open();
+        string count = "update news set bigclassname=@newname where bigclassname=@oldname";
+        SqlCommand myCommand = new SqlCommand(count, conn);
+        myCommand.Parameters.AddWithValue("@newname", this.TextBox1.Text);
+        myCommand.Parameters.AddWithValue("@oldname", this.Label2.Text);
+        myCommand.ExecuteNonQuery();
+
+        SqlConnection conn1 = db.CreateConnection();
+        conn1.Open();
+        string count1 = "update bigclass set bigclassname=@newname where bh=@bh";
+        SqlCommand myCommand1 = new SqlCommand(count1, conn1);
+        myCommand1.Parameters.AddWithValue("@newname", this.TextBox1.Text);
+        myCommand1.Parameters.AddWithValue("@bh", this.Label1.Text);
+        myCommand1.ExecuteNonQuery();
+
+        try
+        {
+            if (Directory.Exists(Server.MapPath("../news/") + this.Label2.Text)) //旧目录参数
+            {
+                Directory.Move(Server.MapPath("../news/") + this.Label2.Text, Server.MapPath("../news/") + this.TextBox1.Text); //该文件夹要被移动到的位置，新目录参数
+            }
+            else
+            {
+                Response.Redirect("admin_news_manage.aspx");//把成功信息转到相应的ASPX页面
+            }
+            Response.Redirect("admin_news_manage.aspx");//把成功信息转到相应的ASPX页面
+        }
+        catch (Exception IOe)
+        {
+            Response.Write("Class file database error!" + IOe.ToString());
+        }
+    }
+}

@@ -1,0 +1,256 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Data.SqlClient;
+using System.IO;
+using System.Text.RegularExpressions;
+
+public class templates_manage_tamplates_manage : System.Web.UI.Page
+{
+    protected DropDownList DropDownList1;
+    protected Button Button4;
+    protected TextBox TextBox1;
+    protected Button Button1;
+    protected TextBox TextBox2;
+    protected Button Button3;
+    protected TextBox TextBox3;
+    protected Button Button2;
+    protected HtmlForm form1;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+            if (Session["uname"] == null)
+            {
+                Response.Redirect("../default.aspx");
+            }            
+                SqlConnection conn = db.CreateConnection();
+                conn.Open();
+                String str = "select * from example";
+                SqlDataAdapter ada = new SqlDataAdapter(str, conn);
+                DataSet ds = new DataSet();
+
+                ada.Fill(ds, "aa");
+
+                TextBox1.Text = ds.Tables["aa"].Rows[0]["example"].ToString();
+                TextBox2.Text = ds.Tables["aa"].Rows[1]["example"].ToString();
+                TextBox3.Text = ds.Tables["aa"].Rows[2]["example"].ToString();
+            
+        }
+    }
+
+    protected void add_template_news(object sender, EventArgs e)
+    {
+        SqlConnection conn = db.CreateConnection();
+        conn.Open();
+        String str1 = @"update example set example=@example where bh=1 ";
+        SqlCommand comm = new SqlCommand(str1, conn);
+        comm.Parameters.AddWithValue("@example", TextBox1.Text);
+        comm.ExecuteNonQuery();
+        Response.Redirect("tamplates_manage.aspx");
+    }
+
+    protected void add_template_downloads(object sender, EventArgs e)
+    {
+        SqlConnection conn = db.CreateConnection();
+        conn.Open();
+        String str2 = @"update example set example=@example where bh=2 ";
+        SqlCommand comm2 = new SqlCommand(str2, conn);
+        comm2.Parameters.AddWithValue("@example", TextBox2.Text);
+        comm2.ExecuteNonQuery();
+        Response.Redirect("tamplates_manage.aspx");
+    }
+
+    protected void add_template_shops(object sender, EventArgs e)
+    {
+        SqlConnection conn = db.CreateConnection();
+        conn.Open();
+        String str3 = @"update example set example=@example where bh=3 ";
+        SqlCommand comm3 = new SqlCommand(str3, conn);
+        comm3.Parameters.AddWithValue("@example", TextBox3.Text);
+        comm3.ExecuteNonQuery();
+        Response.Redirect("tamplates_manage.aspx");
+    }
+
+    protected void hurry_fresh(object sender, EventArgs e)
+    {
+        try
+        {
+            if (this.DropDownList1.Text == "新闻模板")
+            {
+                SqlConnection conn = db.CreateConnection();
+                conn.Open();
+                String str1 = "select * from bigclass";
+                SqlCommand cmd1 = new SqlCommand(str1, conn);
+                DataSet ds1 = new DataSet();
+                SqlDataAdapter ada1 = new SqlDataAdapter(str1, conn);
+                ada1.Fill(ds1, "bb");
+                for (int j = 0; j < ada1.Fill(ds1, "bb"); j++)
+                {
+
+                    if (!Directory.Exists(Server.MapPath("../news/") + ds1.Tables["bb"].Rows[j]["bigclassname"].ToString()))
+                        Directory.CreateDirectory(Server.MapPath("../news/") + ds1.Tables["bb"].Rows[j]["bigclassname"].ToString());
+                }
+
+
+                SqlConnection conn2 = db.CreateConnection();
+                conn2.Open();
+                String Sqlstr2 = "select * from news";
+                SqlCommand cmd2 = new SqlCommand(Sqlstr2, conn2);
+                DataSet ds2 = new DataSet();
+                SqlDataAdapter ada2 = new SqlDataAdapter(Sqlstr2, conn2);
+                ada2.Fill(ds2, "aa");
+
+                for (int i = 0; i < ada2.Fill(ds2, "aa"); i++)
+                {
+
+                    String someString = TextBox1.Text;
+                    someString = Regex.Replace(someString, "E_title", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["title"].ToString()) + "");
+                    someString = Regex.Replace(someString, "E_bigclassname", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    someString = Regex.Replace(someString, "E_color", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["color"].ToString()) + "");
+                    someString = Regex.Replace(someString, "E_author", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["author"].ToString()) + "");
+                    someString = Regex.Replace(someString, "E_time", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["time"].ToString()) + "");
+                    someString = Regex.Replace(someString, "E_content", "" + ds2.Tables["aa"].Rows[i]["content"].ToString() + "");
+
+
+
+
+                    DateTime date = DateTime.Parse(ds2.Tables["aa"].Rows[i]["time"].ToString());
+                    String str3 = date.Hour.ToString() + date.Minute.ToString() + date.Second.ToString() + date.Year.ToString();
+                    String str4 = ds2.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str3 + ".html";
+
+                    System.IO.StreamWriter sw = System.IO.File.CreateText(Server.MapPath("../news/") + str4);
+                    sw.WriteLine(someString);
+                    sw.Close();       
+                }
+                  
+                }
+
+            
+            if (this.DropDownList1.Text == "下载模板")
+            {
+                SqlConnection con1 = db.CreateConnection();
+                con1.Open();
+                String str5 = "select * from download_class";
+                SqlCommand cmd3 = new SqlCommand(str5, con1);
+                DataSet ds3 = new DataSet();
+                SqlDataAdapter ada3 = new SqlDataAdapter(str5, con1);
+                ada3.Fill(ds3, "bb");
+
+                for (int j = 0; j < ada3.Fill(ds3, "bb"); j++)
+                {
+
+                    if (!Directory.Exists(Server.MapPath("../downloads/") + ds3.Tables["bb"].Rows[j]["classname"].ToString()))
+                        Directory.CreateDirectory(Server.MapPath("../downloads/") + ds3.Tables["bb"].Rows[j]["classname"].ToString());
+                }
+
+
+
+                SqlConnection conn3 = db.CreateConnection();
+                conn3.Open();
+                String str6 = "select * from downloads";
+                SqlCommand cmd4 = new SqlCommand(str6, conn3);
+                DataSet ds4 = new DataSet();
+                SqlDataAdapter ada4 = new SqlDataAdapter(str6, conn3);
+                ada4.Fill(ds4, "aa");
+
+                for (int i = 0; i < ada4.Fill(ds4, "aa"); i++)
+                {
+
+                    String strSomething = TextBox2.Text;
+                    strSomething = Regex.Replace(strSomething, "E_name", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["name"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_pic", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["pic"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_infor", "" + ds4.Tables["aa"].Rows[i]["infor"].ToString() + "");
+                    strSomething = Regex.Replace(strSomething, "E_banquan", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["banquan"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_kaifa", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["kaifa"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_time", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["time"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_leixing", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["leixing"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_dengji", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["dengji"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_admin", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["admin"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_place", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["place"].ToString()) + "");
+                    strSomething = Regex.Replace(strSomething, "E_bigclassname", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+
+
+
+
+                    DateTime dt = DateTime.Parse(ds4.Tables["aa"].Rows[i]["time"].ToString());
+                    String str9 = dt.Hour.ToString() + dt.Minute.ToString() + dt.Second.ToString() + dt.Year.ToString();
+                    String str10 = ds4.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str9 + ".html";
+
+                    System.IO.StreamWriter sw2 = System.IO.File.CreateText(Server.MapPath("../downloads/") + str10);
+                    sw2.WriteLine(strSomething);
+                    sw2.Close();   
+                }
+                
+
+            }
+
+            if (this.DropDownList1.Text == "商城模板")//更新商城模板
+            {
+                SqlConnection con2 = db.CreateConnection();
+                con2.Open();
+                String str11 = "select * from shop_class";
+                SqlCommand cmd5 = new SqlCommand(str11, con2);
+                DataSet ds5 = new DataSet();
+                SqlDataAdapter ada5 = new SqlDataAdapter(str11, con2);
+                ada5.Fill(ds5, "bb");
+
+                for (int j = 0; j < ada5.Fill(ds5, "bb"); j++)
+                {
+
+                    if (!Directory.Exists(Server.MapPath("../shops/") + ds5.Tables["bb"].Rows[j]["classname"].ToString()))
+                        Directory.CreateDirectory(Server.MapPath("../shops/") + ds5.Tables["bb"].Rows[j]["classname"].ToString());
+                }
+
+
+
+                SqlConnection conn7 = db.CreateConnection();
+                conn7.Open();
+                String str12 = "select * from shops";
+                SqlCommand cmd8 = new SqlCommand(str12, conn7);
+                DataSet ds6 = new DataSet();
+                SqlDataAdapter ada6 = new SqlDataAdapter(str12, conn7);
+                ada6.Fill(ds6, "aa");
+
+                for (int i = 0; i < ada6.Fill(ds6, "aa"); i++)
+                {
+                    String str13 = TextBox3.Text;
+                    str13 = Regex.Replace(str13, "E_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_name"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_infor", "" + ds6.Tables["aa"].Rows[i]["shop_infor"].ToString() + "");
+                    str13 = Regex.Replace(str13, "E_pic", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_pic"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_money", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_money"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_place", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_place"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_time"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_end_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_end_time"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_seller_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_name"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_seller_qq", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_qq"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_seller_phone", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_phone"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_seller_enmail", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_email"].ToString()) + "");
+                    str13 = Regex.Replace(str13, "E_classname", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+
+
+
+
+                    DateTime dt1 = DateTime.Parse(ds6.Tables["aa"].Rows[i]["shop_time"].ToString());
+                    String str14 = dt1.Hour.ToString() + dt1.Minute.ToString() + dt1.Second.ToString() + dt1.Year.ToString();
+                    String str15 = ds6.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str14 + ".html";
+
+                    System.IO.StreamWriter sw3 = System.IO.File.CreateText(Server.MapPath("../shops/") + str15);
+                    sw3.WriteLine(str13);
+                    sw3.Close();   
+                }
+
+            }
+        }
+        catch
+        {
+            Response.Write("templates error!");
+        }
+    }
+}

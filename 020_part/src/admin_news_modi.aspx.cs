@@ -1,0 +1,125 @@
+using System;
+using System.Data.SqlClient;
+using System.Data;
+using System.Data.OleDb;
+using System.IO;
+
+
+/// <summary>
+/// modi 的摘要说明
+/// </summary>
+partial class modi : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        // Pages with no "uname" in session are sent back to the site's default page before any
+        // article data is loaded.
+        if (Session["uname"] == null)
+            Response.Redirect("../default.aspx");
+        // Loads the article only on first request, so a postback keeps the values staff edited
+        // instead of reloading them from the database.
+        if (!IsPostBack)
+        {
+            TextBox5.Text = Request.QueryString["bh"];
+            SqlConnection aa = db.CreateConnection();
+            aa.Open();
+            string bb = "select * from news where bh=@bh";
+            SqlDataAdapter cc = new SqlDataAdapter(bb, aa);
+            cc.SelectCommand.Parameters.AddWithValue("@bh", TextBox5.Text);
+            DataSet cb = new DataSet();
+            // Rows[0] is read below with no row-count check, so a "bh" value that matches no
+            // article throws here.
+            cc.Fill(cb, "aa");
+
+            // The body stays in a hidden text box; the editor frame finds it through id=txtContent
+            // in its src query and writes edits back into it.
+            this.txtContent.Style.Add("display", "none");
+            txtContent.Text = cb.Tables["aa"].Rows[0]["content"].ToString();
+            this.eWebEditor1.Attributes.Add("src", "../editor/eWebEditor.htm?id=txtContent&style=gray&savepathfilename=d_savepathfilename");
+
+            
+            TextBox1.Text = cb.Tables["aa"].Rows[0]["title"].ToString();
+            DropDownList1.Text = cb.Tables["aa"].Rows[0]["bigclassname"].ToString();
+            DropDownList2.Text = cb.Tables["aa"].Rows[0]["color"].ToString();
+            TextBox2.Text = cb.Tables["aa"].Rows[0]["author"].ToString();
+            TextBox3.Text = cb.Tables["aa"].Rows[0]["time"].ToString();
+            TextBox4.Text = "alvetro team";
+            DateTime time = DateTime.Parse(cb.Tables["aa"].Rows[0]["time"].ToString());
+            // Builds the static file name from the stored time, with no padding: hour 14, minute
+            // 3, second 9 gives "1439" followed by the four-digit year. A later change to the time
+            // field does not rename the file.
+            TextBox6.Text = time.Hour.ToString() + time.Minute.ToString() + time.Second.ToString() + time.Year.ToString();
+        }//if(!Ispostback)
+    }
+    public void Modi_news(object sender, EventArgs e)
+    {
+        try
+        {
+            if (TextBox1.Text == "" || DropDownList1.Text == "")
+                Response.Redirect("../error/news_error.htm");
+            else
+            {
+                SqlConnection cn;
+                cn = db.CreateConnection();
+                cn.Open();
+
+                // Copies the editor body so the update and the template both use the same text.
+                this.cnWords.Text = txtContent.Text;
+
+
+                //---------------------------在数据库中修改数据
+
+                string cmdStr = "update news set title=@title,bigclassname=@bigclassname,color=@color,author=@author,time=@time,content=@content where bh=@bh";
+                SqlCommand myCmd = new SqlCommand(cmdStr, cn);
+                myCmd.Parameters.AddWithValue("@title", TextBox1.Text);
+                myCmd.Parameters.AddWithValue("@bigclassname", DropDownList1.Text);
+                myCmd.Parameters.AddWithValue("@color", DropDownList2.Text);
+                myCmd.Parameters.AddWithValue("@author", TextBox2.Text);
+                myCmd.Parameters.AddWithValue("@time", TextBox3.Text);
+                myCmd.Parameters.AddWithValue("@content", cnWords.Text);
+                // Convert.ToInt32 throws on a non-numeric number, and the catch below reports it.
+                myCmd.Parameters.AddWithValue("@bh", Convert.ToInt32(TextBox5.Text.Trim().Replace("'", "''")).ToString());
+                myCmd.ExecuteNonQuery();
+
+                SqlConnection cc = db.CreateConnection();
+                cc.Open();
+                string cmdStrr = "select * from example";
+                SqlDataAdapter myCmdd = new SqlDataAdapter(cmdStrr, cc);
+                DataSet myDss = new DataSet();
+                myCmdd.Fill(myDss, "aa");
+                string ss = myDss.Tables["aa"].Rows[0]["example"].ToString();
+                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_title", "" + TextBox1.Text + "");
+                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_bigclassname", "" + DropDownList1.Text + "");
+                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_color", "" + DropDownList2.Text + "");
+                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_author", "" + TextBox2.Text + "");
+                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_time", "" + TextBox3.Text + "");
+                // Placeholders are replaced in order with the body last, so "E_" words inside the
+                // body text are left as written.
+                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_content", "" + cnWords.Text + "");
+
+                string hh = DropDownList1.Text + "/" + TextBox6.Text + ".html";
+
+                // A trailing separator is added so the prefix test below rejects sibling folders
+                // such as "news2".
+                string newsDir = Path.GetFullPath(Server.MapPath("../news/"));
+                if (!newsDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                    newsDir += Path.DirectorySeparatorChar;
+                string filePath = Path.GetFullPath(Path.Combine(newsDir, hh));
+                // Category text forms part of the path; any result that resolves outside the news
+                // folder is refused.
+                if (!filePath.StartsWith(newsDir, StringComparison.OrdinalIgnoreCase))
+                    throw new InvalidOperationException();
+
+                StreamWriter sw = File.CreateText(filePath);
+                sw.WriteLine(ss);
+                sw.Close();
+
+                Response.Redirect("admin_news_manage.aspx");
+            }
+        }
+        catch
+        {
+            Response.Write("Something made mistake!");
+        }       
+    }
+}
