@@ -3,7 +3,7 @@ using System.IO;
 using System.Data;
 using System.Data.SqlClient;
 
-public class _admin_news : System.Web.UI.Page
+public class shop_manage_admin_shops_del : System.Web.UI.Page
 {
     protected System.Web.UI.WebControls.TextBox TextBox1;
     protected System.Web.UI.WebControls.TextBox TextBox2;

@@ -11,7 +11,7 @@ using System.IO;
 using System.Data.SqlClient; //加入这一行
 
 
-public class news_manage_admin_class_del : System.Web.UI.Page
+public class shop_manage_admin_class_del : System.Web.UI.Page
 {
     protected HtmlHead Head1;
     protected TextBox TextBox1;
@@ -102,7 +102,7 @@ public class news_manage_admin_class_del : System.Web.UI.Page
             Response.Write("Something made mistake!");
         }
     }
-    public news_manage_admin_class_del()
+    public shop_manage_admin_class_del()
     {
     }
 

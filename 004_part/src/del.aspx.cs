@@ -7,7 +7,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.IO;
 
-public class _admin_news : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class news_manage_del : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     protected TextBox TextBox1;
     protected TextBox TextBox2;

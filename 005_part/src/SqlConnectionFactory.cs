@@ -1,6 +1,6 @@
-public class SqlConnectionFactory
+public class db
 {
-    public SqlConnectionFactory()
+    public db()
     {
     }
     /// <summary>

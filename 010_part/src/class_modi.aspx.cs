@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
-public partial class news_manage_admin_class_modi : System.Web.UI.Page
+public partial class download_manage_class_modi : System.Web.UI.Page
 {
     protected TextBox TextBox1;
     protected Label Label1;

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 
-public class news_manage_admin_class_modi : System.Web.UI.Page
+public class shop_manage_admin_shops_class_modi : System.Web.UI.Page
 {
     protected TextBox TextBox1;
     protected Label Label1;

@@ -8,7 +8,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-public class news_manage_admin_class_modi : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class tools_manage_admin_modi : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     protected TextBox TextBox1;
     protected Label Label1;

@@ -10,7 +10,7 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.IO;
 
-public class _admin_news : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public class download_manage_admin_downloads_del : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
 
     protected System.Web.UI.WebControls.TextBox TextBox1;
 

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.IO;
 
-public class news_manage_admin_class_del : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class download_manage_admin_class_del : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     protected HtmlHead Head1;
     protected TextBox TextBox1;
