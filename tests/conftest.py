@@ -71,7 +71,7 @@ class Browser:
         for name, inner in re.findall(r'<select name="([^"]+)"[^>]*>(.*?)</select>', body, re.S):
             chosen = re.search(r'<option selected="selected" value="([^"]*)"', inner) or re.search(r'<option[^>]*value="([^"]*)"', inner)
             fields[name] = chosen.group(1) if chosen else ""
-        for name, text in re.findall(r'<textarea name="([^"]+)"[^>]*>(.*?)</textarea>', body, re.S):
+        for name, text in re.findall(r'<textarea [^>]*name="([^"]+)"[^>]*>(.*?)</textarea>', body, re.S):
             fields[name] = text.replace("&lt;", "<").replace("&gt;", ">").replace("&quot;", '"').replace("&amp;", "&").lstrip("\r\n")
         return fields
 
@@ -82,7 +82,8 @@ class Browser:
         fields = self.fields(body)
         fields.update(values)
         fields[button] = "x"
-        return self.open(url, urllib.parse.urlencode(fields).encode())
+        action = re.search(r'<form method="post" action="([^"]*)"', body).group(1).replace("&amp;", "&")
+        return self.open(urllib.parse.urljoin(urllib.parse.urljoin(self.base, url), action), urllib.parse.urlencode(fields).encode())
 
 
 def free_port():

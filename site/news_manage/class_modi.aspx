@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="class_modi.aspx.cs" Inherits="news_manage_admin_class_modi" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="news_manage_admin_class_modi" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 
