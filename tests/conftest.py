@@ -68,9 +68,13 @@ class Browser:
             name, value = re.search(r'name="([^"]+)"', tag), re.search(r'value="([^"]*)"', tag)
             if name and 'type="submit"' not in tag and not name.group(1).startswith("__"):
                 fields[name.group(1)] = value.group(1) if value else ""
-        for name, inner in re.findall(r'<select name="([^"]+)"[^>]*>(.*?)</select>', body, re.S):
-            chosen = re.search(r'<option selected="selected" value="([^"]*)"', inner) or re.search(r'<option[^>]*value="([^"]*)"', inner)
-            fields[name] = chosen.group(1) if chosen else ""
+        for name, attributes, inner in re.findall(r'<select name="([^"]+)"([^>]*)>(.*?)</select>', body, re.S):
+            # A list box with nothing selected sends nothing; a drop-down list sends its first item.
+            chosen = re.search(r'<option selected="selected" value="([^"]*)"', inner)
+            if not chosen and "size=" not in attributes:
+                chosen = re.search(r'<option[^>]*value="([^"]*)"', inner)
+            if chosen:
+                fields[name] = chosen.group(1)
         for name, text in re.findall(r'<textarea [^>]*name="([^"]+)"[^>]*>(.*?)</textarea>', body, re.S):
             fields[name] = text.replace("&lt;", "<").replace("&gt;", ">").replace("&quot;", '"').replace("&amp;", "&").lstrip("\r\n")
         return fields
