@@ -1,4 +1,5 @@
 """Starts the site with start.sh on a copy of site/ and a fresh database, and drives it as a browser does."""
+import html
 import http.cookiejar
 import os
 import re
@@ -67,7 +68,7 @@ class Browser:
         for tag in re.findall(r"<input [^>]*>", body):
             name, value = re.search(r'name="([^"]+)"', tag), re.search(r'value="([^"]*)"', tag)
             if name and 'type="submit"' not in tag and not name.group(1).startswith("__"):
-                fields[name.group(1)] = value.group(1) if value else ""
+                fields[name.group(1)] = html.unescape(value.group(1)) if value else ""
         for name, attributes, inner in re.findall(r'<select name="([^"]+)"([^>]*)>(.*?)</select>', body, re.S):
             # A list box with nothing selected sends nothing; a drop-down list sends its first item.
             chosen = re.search(r'<option selected="selected" value="([^"]*)"', inner)
@@ -76,7 +77,7 @@ class Browser:
             if chosen:
                 fields[name] = chosen.group(1)
         for name, text in re.findall(r'<textarea [^>]*name="([^"]+)"[^>]*>(.*?)</textarea>', body, re.S):
-            fields[name] = text.replace("&lt;", "<").replace("&gt;", ">").replace("&quot;", '"').replace("&amp;", "&").lstrip("\r\n")
+            fields[name] = html.unescape(text).lstrip("\r\n")
         return fields
 
     def submit(self, url, values, button="Button1"):
