@@ -14,9 +14,9 @@ import sqlite3
 import struct
 import threading
 
-PRELOGIN, SQL_BATCH, RPC, ATTENTION, LOGIN7, REPLY = 0x12, 0x01, 0x03, 0x06, 0x10, 0x04
+PRELOGIN, SQL_BATCH, RPC, LOGIN7, REPLY = 0x12, 0x01, 0x03, 0x10, 0x04
 DONE, DONEPROC, DONEINPROC = 0xFD, 0xFE, 0xFF
-DONE_MORE, DONE_ERROR, DONE_COUNT, DONE_ATTN = 0x01, 0x02, 0x10, 0x20
+DONE_MORE, DONE_ERROR, DONE_COUNT = 0x01, 0x02, 0x10
 COLLATION = bytes([0x09, 0x04, 0xD0, 0x00, 0x34])  # Latin1_General, case-insensitive
 CURCMD = {"select": 0xC1, "insert": 0xC3, "delete": 0xC4, "update": 0xC5}
 SP_EXECUTESQL = 10
@@ -60,29 +60,20 @@ def error(message, number=50000):
     return struct.pack("<BH", 0xAA, len(body)) + body
 
 
-def column_type(values):
-    if values and all(v is None or isinstance(v, int) for v in values) and any(v is not None for v in values):
-        return "int"
-    if values and all(v is None or isinstance(v, (int, float)) for v in values) and any(v is not None for v in values):
-        return "float"
-    return "text"
-
-
 def result_set(names, rows):
-    """COLMETADATA and ROW tokens; integers as bigint, reals as float, the rest as nvarchar(max)."""
-    types = [column_type([r[i] for r in rows]) for i in range(len(names))]
+    """COLMETADATA and ROW tokens; a column of integers as bigint, any other as nvarchar(max)."""
+    ints = [any(r[i] is not None for r in rows) and all(r[i] is None or isinstance(r[i], int) for r in rows)
+            for i in range(len(names))]
     out = bytearray(struct.pack("<BH", 0x81, len(names)))
-    for name, kind in zip(names, types):
+    for name, is_int in zip(names, ints):
         out += struct.pack("<IH", 0, 0x0001)
-        out += {"int": b"\x26\x08", "float": b"\x6d\x08"}.get(kind, b"\xe7\xff\xff" + COLLATION)
+        out += b"\x26\x08" if is_int else b"\xe7\xff\xff" + COLLATION
         out += b_varchar(name)
     for row in rows:
         out.append(0xD1)
-        for value, kind in zip(row, types):
-            if kind == "int":
+        for value, is_int in zip(row, ints):
+            if is_int:
                 out += b"\x00" if value is None else b"\x08" + struct.pack("<q", value)
-            elif kind == "float":
-                out += b"\x00" if value is None else b"\x08" + struct.pack("<d", value)
             elif value is None:
                 out += b"\xff" * 8
             else:
@@ -123,29 +114,18 @@ class Reader:
             data += self.take(size)
 
     def value(self):
-        """One TYPE_INFO and its value, as a Python value."""
+        """One NVARCHAR TYPE_INFO and its value, the only parameter type the site sends."""
         kind = self.unpack("<B")
-        if kind in (0xE7, 0xA7, 0xEF, 0xAF):  # nvarchar, varchar, nchar, char
-            maxlen = self.unpack("<H")
-            self.take(5)
-            if maxlen == 0xFFFF:
-                data = self.plp()
-            else:
-                size = self.unpack("<H")
-                data = None if size == 0xFFFF else self.take(size)
-            if data is None:
-                return None
-            return data.decode("utf-16-le" if kind in (0xE7, 0xEF) else "latin-1")
-        if kind in (0x26, 0x68, 0x6D):  # intN, bitN, floatN
-            self.take(1)
-            size = self.unpack("<B")
-            if size == 0:
-                return None
-            data = self.take(size)
-            if kind == 0x6D:
-                return struct.unpack("<d" if size == 8 else "<f", data)[0]
-            return int.from_bytes(data, "little", signed=kind == 0x26)
-        raise ValueError("parameter type 0x%02x is not supported by the stand-in" % kind)
+        if kind != 0xE7:
+            raise ValueError("parameter type 0x%02x is not supported by the stand-in" % kind)
+        maxlen = self.unpack("<H")
+        self.take(5)
+        if maxlen == 0xFFFF:
+            data = self.plp()
+        else:
+            size = self.unpack("<H")
+            data = None if size == 0xFFFF else self.take(size)
+        return None if data is None else data.decode("utf-16-le")
 
 
 class Server:
@@ -220,8 +200,6 @@ class Connection(threading.Thread):
                     self.send(self.batch(payload))
                 elif kind == RPC:
                     self.send(self.rpc(payload))
-                elif kind == ATTENTION:
-                    self.send(done(DONE, DONE_ATTN))
                 else:
                     self.send(error("packet type 0x%02x is not supported by the stand-in" % kind) + done(DONE, DONE_ERROR))
         except (OSError, ValueError):
