@@ -25,6 +25,7 @@ public class shop_manage_admin_shops_del : System.Web.UI.Page
 
         DataSet myset = new DataSet();
         DataAdap.Fill(myset, "aa");
+        Conn.Close();
 
         DateTime datetime = DateTime.Parse(myset.Tables["aa"].Rows[0]["shop_time"].ToString());
 
@@ -44,6 +45,7 @@ public class shop_manage_admin_shops_del : System.Web.UI.Page
             SqlCommand cmd = new SqlCommand(sql, Conn);
             cmd.Parameters.AddWithValue("@bh", TextBox1.Text);
             cmd.ExecuteNonQuery();
+            Conn.Close();
             //删除相关的生成文件
             string file = "../shops/" + TextBox3.Text + "/" + TextBox2.Text + ".html";
 

@@ -42,6 +42,7 @@ public class shop_manage_admin_class_del : System.Web.UI.Page
             da.SelectCommand.Parameters.AddWithValue("@bh", TextBox1.Text);
             DataSet ds = new DataSet();
             da.Fill(ds, "aa");
+            conn.Close();
 
             //得到列名的连接方法
             String classname = ds.Tables["aa"].Rows[0]["classname"].ToString();
@@ -59,6 +60,7 @@ public class shop_manage_admin_class_del : System.Web.UI.Page
             SqlCommand da2 = new SqlCommand(strSQL2, conn2);
             da2.Parameters.AddWithValue("@classname", classname);
             da2.ExecuteNonQuery();
+            conn2.Close();
             
             //以下是删除这个类别的记录
 
@@ -71,6 +73,7 @@ public class shop_manage_admin_class_del : System.Web.UI.Page
             SqlCommand del_name = new SqlCommand(strSQL_del, conn_del);
             del_name.Parameters.AddWithValue("@bh", TextBox1.Text);
             del_name.ExecuteNonQuery();
+            conn_del.Close();
 
             //以下实现删除文件夹的功能
             //1、先删除文件夹下面的所有文件及文件夹

@@ -34,6 +34,7 @@ protected void Del_class(Object sender, EventArgs e)
         groupda.SelectCommand.Parameters.AddWithValue("@bh",TextBox1.Text);
 	DataSet groupds=new DataSet();
         groupda.Fill(groupds,"aa");
+	group.Close();
 	// The name must be read before the category row is deleted, because news rows and the folder
 	// are found by this name. If no category has this number, Rows[0] throws and the outer catch
 	// handles it.
@@ -45,6 +46,7 @@ protected void Del_class(Object sender, EventArgs e)
 	SqlCommand myads=new SqlCommand(mytext,sqlcon);
 	myads.Parameters.AddWithValue("@bigclassname",gr);
 	myads.ExecuteNonQuery();
+	sqlcon.Close();
 	
 	SqlConnection sqlcon2=db.CreateConnection();
 	sqlcon2.Open();
@@ -52,6 +54,7 @@ protected void Del_class(Object sender, EventArgs e)
 	SqlCommand myads2=new SqlCommand(mytext2,sqlcon2);
 	myads2.Parameters.AddWithValue("@bh",TextBox1.Text);
 	myads2.ExecuteNonQuery();
+	sqlcon2.Close();
 	
 	 try{
 		   // By this point both deletes have already run, so a missing folder leads to the error

@@ -41,6 +41,7 @@ public class news_manage_del : System.Web.UI.Page, System.Web.SessionState.IRequ
         // The time field is unpadded: 9:05:07 in 2023 gives "9572023", which must match the name
         // the page generator used.
         sda_time_1.Fill(ds_time_1, "aa");
+        conn_time_1.Close();
 
         // Rows[0] throws when no entry has this bh, so only existing entries can be loaded.
         DateTime time_1 = DateTime.Parse(ds_time_1.Tables["aa"].Rows[0]["time"].ToString());
@@ -67,6 +68,7 @@ public class news_manage_del : System.Web.UI.Page, System.Web.SessionState.IRequ
             // The row is removed before the file is touched, so a missing or locked file still
             // leaves the entry deleted.
             cmd.ExecuteNonQuery();
+            conn.Close();
             // The page lives under the category folder and is named by the time string.
             string toDelete = "../news/" + TextBox3.Text + "/" + TextBox2.Text + ".html";//server.mappath
             try

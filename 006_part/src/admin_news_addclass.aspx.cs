@@ -41,6 +41,7 @@ public partial class class_add : System.Web.UI.Page
                DataSet ds1 = new DataSet();
                System.Data.SqlClient.SqlDataAdapter myAdapter1 = new System.Data.SqlClient.SqlDataAdapter(myCmd1);
                myAdapter1.Fill(ds1);
+               conn.Close();
                if (myAdapter1.Fill(ds1) > 0)
                {
                    Response.Redirect("../error/news_error.htm");
@@ -53,6 +54,7 @@ public partial class class_add : System.Web.UI.Page
                    System.Data.SqlClient.SqlCommand myCmd = new System.Data.SqlClient.SqlCommand(sqlStr, conn2);
                    myCmd.Parameters.AddWithValue("@bigclassname", TextBox1.Text);
                    myCmd.ExecuteNonQuery();
+                   conn2.Close();
                    try
                    {
                        string newsFolder = GetNewsFolder(TextBox1.Text);

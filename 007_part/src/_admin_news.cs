@@ -70,6 +70,7 @@ public partial class _admin_news : System.Web.UI.Page
                 cmd.Parameters.AddWithValue("@time", TextBox3.Text);
                 cmd.Parameters.AddWithValue("@content", cnWords.Text);
                 cmd.ExecuteNonQuery();
+                conn.Close();
                 //生成静态页面操作
 
                 SqlConnection sqlconn;
@@ -82,6 +83,7 @@ public partial class _admin_news : System.Web.UI.Page
                 SqlDataAdapter sqladapter = new SqlDataAdapter(strsql, sqlconn);
                 DataSet ds = new DataSet();
                 sqladapter.Fill(ds, "aa");
+                sqlconn.Close();
                 string stro;
                 stro = ds.Tables["aa"].Rows[0]["example"].ToString();
                 //匹配范例文件，生成代码

@@ -55,6 +55,7 @@ public class download_manage_admin_download_manage : System.Web.UI.Page
                 cmd.Parameters.AddWithValue("@classname", TextBox1.Text);
                 DataSet ds = new DataSet();
                 SqlDataAdapter da = new SqlDataAdapter(cmd); da.Fill(ds);
+                Con.Close();
                 if (da.Fill(ds) > 0)
                 {
                     Response.Redirect("../error/news_error.htm");
@@ -67,6 +68,7 @@ public class download_manage_admin_download_manage : System.Web.UI.Page
                     SqlCommand Com = new SqlCommand(Str, Con1);
                     Com.Parameters.AddWithValue("@classname", TextBox1.Text);
                     Com.ExecuteNonQuery();
+                    Con1.Close();
                     try
                     {
                         if (System.IO.Directory.Exists(classFolder))

@@ -22,6 +22,7 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
         ada.SelectCommand.Parameters.AddWithValue("@bigclassname", this.TextBox1.Text);
         DataSet ds = new DataSet();
         ada.Fill(ds, "aa");
+        conn.Close();
 
         Label1.Text = ds.Tables["aa"].Rows[0]["bh"].ToString();
         Label2.Text = this.TextBox1.Text;
@@ -43,6 +44,7 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
         myCommand.Parameters.AddWithValue("@newname", this.TextBox1.Text);
         myCommand.Parameters.AddWithValue("@oldname", this.Label2.Text);
         myCommand.ExecuteNonQuery();
+        conn.Close();
 
         SqlConnection conn1 = db.CreateConnection();
         conn1.Open();
@@ -51,6 +53,7 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
         myCommand1.Parameters.AddWithValue("@newname", this.TextBox1.Text);
         myCommand1.Parameters.AddWithValue("@bh", this.Label1.Text);
         myCommand1.ExecuteNonQuery();
+        conn1.Close();
 
         try
         {

@@ -35,6 +35,7 @@ public partial class download_manage_class_modi : System.Web.UI.Page
             jod.SelectCommand.Parameters.AddWithValue("@classname", TextBox1.Text);
             DataSet ds = new DataSet();
             jod.Fill(ds, "aa");
+            conn.Close();
 
             Label1.Text = ds.Tables["aa"].Rows[0]["bh"].ToString();
             Label2.Text = TextBox1.Text;
@@ -60,6 +61,7 @@ public partial class download_manage_class_modi : System.Web.UI.Page
             sqlcommand.Parameters.AddWithValue("@newname", TextBox1.Text);
             sqlcommand.Parameters.AddWithValue("@oldname", Label2.Text);
             sqlcommand.ExecuteNonQuery();
+            conn.Close();
             SqlConnection conn11;
             conn11 = db.CreateConnection();
             conn11.Open();
@@ -69,6 +71,7 @@ public partial class download_manage_class_modi : System.Web.UI.Page
             sqlcommands11.Parameters.AddWithValue("@newname", TextBox1.Text);
             sqlcommands11.Parameters.AddWithValue("@bh", Label1.Text);
             sqlcommands11.ExecuteNonQuery();
+            conn11.Close();
             try
             {
                 if (System.IO.Directory.Exists(Server.MapPath("../downloads/") + Label2.Text))

@@ -36,6 +36,7 @@ public partial class tools_manage_admin_manage : System.Web.UI.Page
                 SqlDataAdapter sas = new SqlDataAdapter(s, Con);
                 sas.SelectCommand.Parameters.AddWithValue("@name", TextBox1.Text);
                 sas.Fill(ds);
+                Con.Close();
                 if (sas.Fill(ds) > 0)
                 {
                     Response.Redirect("../error/news_error.htm");
@@ -56,6 +57,7 @@ public partial class tools_manage_admin_manage : System.Web.UI.Page
                     sq.Parameters.AddWithValue("@name", TextBox1.Text);
                     sq.Parameters.AddWithValue("@password", password);
                     sq.ExecuteNonQuery();
+                    Con1.Close();
                     Response.Redirect("admin_manage.aspx");
                 }
             }

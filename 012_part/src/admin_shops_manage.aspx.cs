@@ -53,6 +53,7 @@ public partial class shop_manage_admin_shops_manage : System.Web.UI.Page
                 // The name is sent as a parameter, never pasted into the SQL text.
                 adapter.SelectCommand.Parameters.AddWithValue("@classname", TextBox1.Text);
                 adapter.Fill(ds);
+                conn.Close();
                 if(adapter.Fill(ds)>0)
                 {
                     Response.Redirect("../error/news_error.htm");
@@ -65,6 +66,7 @@ public partial class shop_manage_admin_shops_manage : System.Web.UI.Page
                     SqlCommand cmds = new SqlCommand(sqs,conns);
                     cmds.Parameters.AddWithValue("@classname", TextBox1.Text);
                     cmds.ExecuteNonQuery();
+                    conns.Close();
                     try
                     {
                         // If a folder of that name already exists, it is not created again.

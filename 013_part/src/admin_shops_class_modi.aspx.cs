@@ -34,6 +34,7 @@ public class shop_manage_admin_shops_class_modi : System.Web.UI.Page
             mydataadp.SelectCommand.Parameters.AddWithValue("@classname", TextBox1.Text);
             DataSet myds = new DataSet();
             mydataadp.Fill(myds, "aa");
+            myconn.Close();
             Label1.Text = myds.Tables["aa"].Rows[0]["bh"].ToString();
             Label2.Text = TextBox1.Text;
         }
@@ -53,6 +54,7 @@ public class shop_manage_admin_shops_class_modi : System.Web.UI.Page
         mysqlcd.Parameters.AddWithValue("@newname", TextBox1.Text);
         mysqlcd.Parameters.AddWithValue("@oldname", Label2.Text);
         mysqlcd.ExecuteNonQuery();
+        myconn.Close();
 
 
         SqlConnection myconn2 = db.CreateConnection();
@@ -62,6 +64,7 @@ public class shop_manage_admin_shops_class_modi : System.Web.UI.Page
         mysqlcd2.Parameters.AddWithValue("@newname", TextBox1.Text);
         mysqlcd2.Parameters.AddWithValue("@bh", Label1.Text);
         mysqlcd2.ExecuteNonQuery();
+        myconn2.Close();
 
         try
         {

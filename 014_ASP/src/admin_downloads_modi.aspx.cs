@@ -63,6 +63,7 @@ namespace ASP
 			    da.SelectCommand.Parameters.AddWithValue("@bh", TextBox5.Text);
 			    System.Data.DataSet ds = new System.Data.DataSet();
 			    da.Fill(ds, "aa");
+			    conn.Close();
                 txtContent.Style.Add("display", "none");
                 txtContent.Text = ds.Tables["aa"].Rows[0]["infor"].ToString();
                 eWebEditor1.Attributes.Add("src", "../editor/eWebEditor.htm?id=txtContent&style=gray&savepathfilename=d_savepathfilename");
@@ -111,6 +112,7 @@ namespace ASP
                     command.Parameters.AddWithValue("@place", TextBox9.Text);
                     command.Parameters.AddWithValue("@bh", TextBox5.Text.Trim());
                     command.ExecuteNonQuery();
+                    conn.Close();
 
                     //第二步：更新本地文件
                     System.Data.SqlClient.SqlConnection conn2 = db.CreateConnection();
@@ -119,6 +121,7 @@ namespace ASP
                     System.Data.SqlClient.SqlDataAdapter da2 = new System.Data.SqlClient.SqlDataAdapter(sql2, conn2);
                     System.Data.DataSet ds2 = new System.Data.DataSet();
                     da2.Fill(ds2, "aa");
+                    conn2.Close();
                     string ssss;
                     ssss = ds2.Tables["aa"].Rows[1]["example"].ToString();
                     ssss = System.Text.RegularExpressions.Regex.Replace(ssss, "E_name", "" + TextBox1.Text + "");

@@ -56,6 +56,7 @@ public class _Default : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
  //用类填入 事务对象（dataset）
      
                 myadapter.Fill(mydataset);
+                conn.Close();
                 try
                 {
       

@@ -37,6 +37,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 DataSet ds = new DataSet();
 
                 ada.Fill(ds, "aa");
+                conn.Close();
 
                 TextBox1.Text = ds.Tables["aa"].Rows[0]["example"].ToString();
                 TextBox2.Text = ds.Tables["aa"].Rows[1]["example"].ToString();
@@ -53,6 +54,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
         SqlCommand comm = new SqlCommand(str1, conn);
         comm.Parameters.AddWithValue("@example", TextBox1.Text);
         comm.ExecuteNonQuery();
+        conn.Close();
         Response.Redirect("tamplates_manage.aspx");
     }
 
@@ -64,6 +66,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
         SqlCommand comm2 = new SqlCommand(str2, conn);
         comm2.Parameters.AddWithValue("@example", TextBox2.Text);
         comm2.ExecuteNonQuery();
+        conn.Close();
         Response.Redirect("tamplates_manage.aspx");
     }
 
@@ -75,6 +78,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
         SqlCommand comm3 = new SqlCommand(str3, conn);
         comm3.Parameters.AddWithValue("@example", TextBox3.Text);
         comm3.ExecuteNonQuery();
+        conn.Close();
         Response.Redirect("tamplates_manage.aspx");
     }
 
@@ -91,6 +95,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 DataSet ds1 = new DataSet();
                 SqlDataAdapter ada1 = new SqlDataAdapter(str1, conn);
                 ada1.Fill(ds1, "bb");
+                conn.Close();
                 for (int j = 0; j < ada1.Fill(ds1, "bb"); j++)
                 {
 
@@ -106,6 +111,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 DataSet ds2 = new DataSet();
                 SqlDataAdapter ada2 = new SqlDataAdapter(Sqlstr2, conn2);
                 ada2.Fill(ds2, "aa");
+                conn2.Close();
 
                 for (int i = 0; i < ada2.Fill(ds2, "aa"); i++)
                 {
@@ -142,6 +148,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 DataSet ds3 = new DataSet();
                 SqlDataAdapter ada3 = new SqlDataAdapter(str5, con1);
                 ada3.Fill(ds3, "bb");
+                con1.Close();
 
                 for (int j = 0; j < ada3.Fill(ds3, "bb"); j++)
                 {
@@ -159,6 +166,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 DataSet ds4 = new DataSet();
                 SqlDataAdapter ada4 = new SqlDataAdapter(str6, conn3);
                 ada4.Fill(ds4, "aa");
+                conn3.Close();
 
                 for (int i = 0; i < ada4.Fill(ds4, "aa"); i++)
                 {
@@ -200,6 +208,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 DataSet ds5 = new DataSet();
                 SqlDataAdapter ada5 = new SqlDataAdapter(str11, con2);
                 ada5.Fill(ds5, "bb");
+                con2.Close();
 
                 for (int j = 0; j < ada5.Fill(ds5, "bb"); j++)
                 {
@@ -217,6 +226,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 DataSet ds6 = new DataSet();
                 SqlDataAdapter ada6 = new SqlDataAdapter(str12, conn7);
                 ada6.Fill(ds6, "aa");
+                conn7.Close();
 
                 for (int i = 0; i < ada6.Fill(ds6, "aa"); i++)
                 {

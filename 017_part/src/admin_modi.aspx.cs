@@ -32,6 +32,7 @@ public class tools_manage_admin_modi : System.Web.UI.Page, System.Web.SessionSta
             sqlda.SelectCommand.Parameters.AddWithValue("@name", TextBox1.Text);
             DataSet ds = new DataSet();
             sqlda.Fill(ds, "aa");
+            conn.Close();
             this.Label1.Text = ds.Tables["aa"].Rows[0]["bh"].ToString();
             this.Label2.Text = TextBox1.Text;
 
@@ -56,6 +57,7 @@ public class tools_manage_admin_modi : System.Web.UI.Page, System.Web.SessionSta
                 cmd.Parameters.AddWithValue("@name", this.TextBox1.Text);
                 cmd.Parameters.AddWithValue("@bh", this.Label1.Text);
                 cmd.ExecuteNonQuery();
+                conn.Close();
                 Response.Redirect("admin_manage.aspx");
 
         }

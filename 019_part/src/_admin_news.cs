@@ -37,6 +37,7 @@ public class download_manage_admin_downloads_del : System.Web.UI.Page, System.We
         da.SelectCommand.Parameters.AddWithValue("@bh", TextBox1.Text);
         DataSet ds = new DataSet();
         da.Fill(ds, "aa");
+        conn.Close();
 
         DateTime timename = DateTime.Parse(ds.Tables["aa"].Rows[0]["time"].ToString());
 
@@ -56,6 +57,7 @@ public class download_manage_admin_downloads_del : System.Web.UI.Page, System.We
             SqlCommand comm = new SqlCommand(sql, conn);
             comm.Parameters.AddWithValue("@bh", TextBox1.Text);
             comm.ExecuteNonQuery();
+            conn.Close();
             string sje;
             sje = "../downloads/" + TextBox3.Text + "/" + TextBox2.Text + ".html";
             try

@@ -30,6 +30,7 @@ partial class modi : System.Web.UI.Page
             // Rows[0] is read below with no row-count check, so a "bh" value that matches no
             // article throws here.
             cc.Fill(cb, "aa");
+            aa.Close();
 
             // The body stays in a hidden text box; the editor frame finds it through id=txtContent
             // in its src query and writes edits back into it.
@@ -80,6 +81,7 @@ partial class modi : System.Web.UI.Page
                 // Convert.ToInt32 throws on a non-numeric number, and the catch below reports it.
                 myCmd.Parameters.AddWithValue("@bh", Convert.ToInt32(TextBox5.Text.Trim().Replace("'", "''")).ToString());
                 myCmd.ExecuteNonQuery();
+                cn.Close();
 
                 SqlConnection cc = db.CreateConnection();
                 cc.Open();
@@ -87,6 +89,7 @@ partial class modi : System.Web.UI.Page
                 SqlDataAdapter myCmdd = new SqlDataAdapter(cmdStrr, cc);
                 DataSet myDss = new DataSet();
                 myCmdd.Fill(myDss, "aa");
+                cc.Close();
                 string ss = myDss.Tables["aa"].Rows[0]["example"].ToString();
                 ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_title", "" + TextBox1.Text + "");
                 ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_bigclassname", "" + DropDownList1.Text + "");

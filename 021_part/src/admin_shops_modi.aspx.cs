@@ -46,6 +46,7 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
             da.SelectCommand.Parameters.AddWithValue("@bh", TextBox11.Text);
             DataSet ds = new DataSet();
             da.Fill(ds, "aa");
+            cnn.Close();
             txtContent.Style.Add("display", "none");
             txtContent.Text = ds.Tables["aa"].Rows[0]["shop_infor"].ToString();
             eWebEditor1.Attributes.Add("src", "../editor/eWebEditor.htm?id=txtContent&style=gray&savepathfilename=d_savepathfilename");
@@ -93,6 +94,7 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
                 cnnc.Parameters.AddWithValue("@seller_email", TextBox10.Text);
                 cnnc.Parameters.AddWithValue("@bh", TextBox11.Text.Trim());
                 cnnc.ExecuteNonQuery();//执行该命令，执行更新和插入操作时调用此方法
+                cnn.Close();
 
 
                 //若发布成功 则添加静态HTML页面
@@ -102,6 +104,7 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
                 SqlDataAdapter da = new SqlDataAdapter(strCategory, cnn1);
                 DataSet ds = new DataSet();
                 da.Fill(ds, "aa");
+                cnn1.Close();
                 string temp = ds.Tables["aa"].Rows[2]["example"].ToString();
 
                 temp = Regex.Replace(temp, "E_name", "" + TextBox1.Text + "");

@@ -40,6 +40,7 @@ public class download_manage_admin_class_del : System.Web.UI.Page, System.Web.Se
             da1.SelectCommand.Parameters.AddWithValue("@bh", TextBox1.Text);
             DataSet ds1 = new DataSet();
             da1.Fill(ds1, "aa");
+            conn1.Close();
             string cname;
             // The class name must be read before the class row is deleted, because downloads are
             // linked by name, not by bh. With no matching row, Rows[0] throws and the outer catch
@@ -52,6 +53,7 @@ public class download_manage_admin_class_del : System.Web.UI.Page, System.Web.Se
             SqlCommand sc2 = new SqlCommand(sqlstr2, conn2);
             sc2.Parameters.AddWithValue("@cname", cname);
             sc2.ExecuteNonQuery();
+            conn2.Close();
 
             SqlConnection conn3 = db.CreateConnection();
             conn3.Open();
@@ -59,6 +61,7 @@ public class download_manage_admin_class_del : System.Web.UI.Page, System.Web.Se
             SqlCommand sc3 = new SqlCommand(sqlstr3, conn3);
             sc3.Parameters.AddWithValue("@bh", TextBox1.Text);
             sc3.ExecuteNonQuery();
+            conn3.Close();
 
             try
             {
