@@ -80,15 +80,15 @@ class Browser:
             fields[name] = html.unescape(text).lstrip("\r\n")
         return fields
 
-    def submit(self, url, values, button="Button1"):
-        """GETs the page, then posts its form with these values changed and the button pressed."""
+    def submit(self, url, values, button="Button1", sender=None):
+        """GETs the page, then posts its form with these values changed and the button pressed (by sender if given)."""
         status, _, body = self.get(url)
         assert status == 200, body
         fields = self.fields(body)
         fields.update(values)
         fields[button] = "x"
         action = re.search(r'<form method="post" action="([^"]*)"', body).group(1).replace("&amp;", "&")
-        return self.open(urllib.parse.urljoin(urllib.parse.urljoin(self.base, url), action), urllib.parse.urlencode(fields).encode())
+        return (sender or self).open(urllib.parse.urljoin(urllib.parse.urljoin(self.base, url), action), urllib.parse.urlencode(fields).encode())
 
 
 def free_port():

@@ -88,6 +88,16 @@ def test_unknown_numbers_change_nothing(site, admin):
     assert (site.sql("select count(*) from shop_class"), site.sql("select count(*) from shops")) == before
 
 
+def test_forms_sent_after_the_session_ended_go_to_the_login_page_and_change_nothing(site, admin):
+    bh = add_item(site, admin, "kept")
+    before = site.sql("select * from shop_class"), site.sql("select * from shops")
+    for form in ["admin_shops_class_modi.aspx?classname=kept", "admin_shops_modi.aspx?bh=%d" % bh]:
+        status, location, _ = admin.submit("shop_manage/" + form, {"TextBox1": "lost"}, sender=site.browser(login=False))
+        assert location == site.base + "default.aspx"
+    assert (site.sql("select * from shop_class"), site.sql("select * from shops")) == before
+    assert os.path.isdir(site.path("shops", "kept")) and not os.path.exists(page(site, "kept"))
+
+
 @pytest.mark.parametrize("page", ["admin_shops_manage.aspx", "admin_shops_class_modi.aspx?classname=x", "admin_class_del.aspx?bh=1",
                                   "admin_shops_modi.aspx?bh=1", "admin_shops_del.aspx?bh=1"])
 def test_shop_pages_send_a_visitor_without_login_to_the_login_page(site, page):

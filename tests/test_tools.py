@@ -87,6 +87,13 @@ def test_refresh_makes_missing_folders_and_rewrites_every_page(site, admin, choi
         assert f.read().strip() == "<p>new look: Fresh</p>"
 
 
-@pytest.mark.parametrize("page", [MANAGE, "tools_manage/admin_modi.aspx?name=admin", TEMPLATES])
+def test_forms_sent_after_the_session_ended_go_to_the_login_page_and_change_nothing(site, admin, templates):
+    before = site.sql("select * from admin"), site.sql("select * from example")
+    for page in ["tools_manage/admin_modi.aspx?name=admin", TEMPLATES]:
+        assert admin.submit(page, {"TextBox1": "lost"}, sender=site.browser(login=False))[1] == site.base + "default.aspx"
+    assert (site.sql("select * from admin"), site.sql("select * from example")) == before
+
+
+@pytest.mark.parametrize("page", [MANAGE, "tools_manage/admin_modi.aspx?name=admin", TEMPLATES, "tools_manage/comment_manage.aspx"])
 def test_pages_that_check_the_session_send_a_visitor_without_login_to_the_login_page(site, page):
     assert site.browser(login=False).get(page)[1] == site.base + "default.aspx"

@@ -19,12 +19,12 @@ public class shop_manage_admin_shops_class_modi : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["uname"] == null)
+        {
+            Response.Redirect("../default.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["uname"] == null)
-            {
-                Response.Redirect("../default.aspx");
-            }
             TextBox1.Text = Request.QueryString["classname"];
 
             SqlConnection myconn = db.CreateConnection();

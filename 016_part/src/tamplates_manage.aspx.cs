@@ -24,12 +24,12 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["uname"] == null)
+        {
+            Response.Redirect("../default.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["uname"] == null)
-            {
-                Response.Redirect("../default.aspx");
-            }            
                 SqlConnection conn = db.CreateConnection();
                 conn.Open();
                 String str = "select * from example";

@@ -18,12 +18,12 @@ public class tools_manage_admin_modi : System.Web.UI.Page, System.Web.SessionSta
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["uname"] == null)
+        {
+            Response.Redirect("../default.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["uname"] == null)
-            {
-                Response.Redirect("../default.aspx");
-            }
             this.TextBox1.Text = Request.QueryString["name"];
             SqlConnection conn = db.CreateConnection();
             conn.Open();

@@ -17,7 +17,10 @@ public class tools_manage_comment_manage : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        
+        if (Session["uname"] == null)
+        {
+            Response.Redirect("../default.aspx");
+        }
     }
     protected void search(object sender, EventArgs e)
     {

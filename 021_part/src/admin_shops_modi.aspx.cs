@@ -31,13 +31,12 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["uname"] == null)
+        {
+            Response.Redirect("../default.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["uname"] == null)
-            {
-                Response.Redirect("../default.aspx");
-            }
-
             TextBox11.Text = Request.QueryString["bh"];
             SqlConnection cnn = db.CreateConnection();
             cnn.Open();
