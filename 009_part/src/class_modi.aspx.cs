@@ -31,7 +31,7 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
     protected void modi(object sender, EventArgs e)
     {
         //判断类别名是否为空
-        if (this.TextBox1.Text == "")
+        if (this.TextBox1.Text == "" || NewsFolder(this.TextBox1.Text) == null || NewsFolder(this.Label2.Text) == null)
         {
             Response.Redirect("../error/news_error.htm");
             return;
@@ -71,5 +71,20 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
         {
             Response.Write("Class file database error!" + IOe.ToString());
         }
+    }
+
+    /// <summary>
+    /// Returns the category's folder under ../news/, or null when the name resolves outside it or to
+    /// the news folder itself.
+    /// </summary>
+    private string NewsFolder(string name)
+    {
+        string root = Path.GetFullPath(Server.MapPath("../news/")).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+        string full = Path.GetFullPath(root + name);
+        if (!full.StartsWith(root, StringComparison.OrdinalIgnoreCase) || full.Length <= root.Length)
+        {
+            return null;
+        }
+        return full;
     }
 }

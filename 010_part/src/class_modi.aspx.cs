@@ -45,7 +45,8 @@ public partial class download_manage_class_modi : System.Web.UI.Page
     }
     protected void modi(object sender, EventArgs e)
     {
-        if (TextBox1.Text == "")
+        // The old and the new folder must both lie inside the downloads folder.
+        if (TextBox1.Text == "" || DownloadFolder(TextBox1.Text) == null || DownloadFolder(Label2.Text) == null)
         {
 
             Response.Redirect("../error/news_error.htm");
@@ -90,5 +91,20 @@ public partial class download_manage_class_modi : System.Web.UI.Page
                 Response.Write("Class file database error!" + ex.ToString());
             }
         }
+    }
+
+    /// <summary>
+    /// Returns the category's folder under ../downloads/, or null when the name resolves outside it
+    /// or to the downloads folder itself.
+    /// </summary>
+    private string DownloadFolder(string className)
+    {
+        string root = System.IO.Path.GetFullPath(Server.MapPath("../downloads/")).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+        string folder = System.IO.Path.GetFullPath(root + className);
+        if (!folder.StartsWith(root, StringComparison.OrdinalIgnoreCase) || folder.Length <= root.Length)
+        {
+            return null;
+        }
+        return folder;
     }
 }

@@ -25,7 +25,9 @@ public class tools_manage_comment_manage : System.Web.UI.Page
     protected void search(object sender, EventArgs e)
     {
         string path = TextBox1.Text + DropDownList1.Text + DropDownList2.Text;
-        if (Directory.Exists(Server.MapPath("../user_files/") + path))
+        // The folder must lie inside user_files; GetFullPath resolves any ".." in the typed path.
+        string root = Path.GetFullPath(Server.MapPath("../user_files/")).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+        if (Path.GetFullPath(root + path).StartsWith(root, StringComparison.OrdinalIgnoreCase) && Directory.Exists(Server.MapPath("../user_files/") + path))
         {
             DirectoryInfo theFolder = new DirectoryInfo(Server.MapPath("../user_files/") + path);
             FileSystemInfo[] fileSystemInfo = theFolder.GetFileSystemInfos();
