@@ -19,7 +19,7 @@ def add_download(site, admin, cls, name="Tool"):
 
 
 def page(site, cls):
-    return site.path("downloads", cls, "9572026.html")
+    return site.path("downloads", cls, "20261214090507.html")
 
 
 def test_add_category_inserts_the_row_and_makes_its_folder(site, admin):

@@ -1,3 +1,4 @@
+import datetime
 import os
 
 import pytest
@@ -76,6 +77,16 @@ def test_modify_article_opens_filled_and_rewrites_the_same_page(site, admin):
     assert pages(site, "edit") == before
     html = open(site.path("news", "edit", before[0]), encoding="utf-8").read()
     assert "After" in html and "new body" in html and "Before" not in html
+
+
+def test_articles_at_one_time_of_day_on_two_days_keep_their_own_pages(site, admin):
+    bh = add_article(site, admin, "days", title="today")
+    [(time,)] = site.sql("select time from news where bh=?", bh)
+    day_before = datetime.datetime.strptime(time, "%m/%d/%Y %H:%M:%S") - datetime.timedelta(days=1)
+    site.sql("insert into news (title, bigclassname, color, time) values ('day before', 'days', 'red', ?)", str(day_before))
+    admin.submit("news_manage/admin_news_modi.aspx?bh=%d" % site.sql("select max(bh) from news")[0][0], {})
+    texts = [open(site.path("news", "days", name), encoding="utf-8").read() for name in pages(site, "days")]
+    assert len(texts) == 2 and any("today" in text for text in texts)
 
 
 def test_delete_article_deletes_the_row_and_its_page(site, admin):

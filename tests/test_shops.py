@@ -20,7 +20,7 @@ def add_item(site, admin, cls, name="Phone"):
 
 
 def page(site, cls):
-    return site.path("shops", cls, "9572026.html")
+    return site.path("shops", cls, "20261214090507.html")
 
 
 def test_add_category_inserts_the_row_and_makes_its_folder(site, admin):

@@ -83,7 +83,7 @@ def test_refresh_makes_missing_folders_and_rewrites_every_page(site, admin, choi
     site.sql(row)
     placeholder = "E_title" if folder == "news" else "E_name"
     admin.submit(TEMPLATES, {"DropDownList1": choice, box: "<p>new look: %s</p>" % placeholder}, "Button4")
-    with open(site.path(folder, "refreshed", "9572026.html"), encoding="utf-8") as f:
+    with open(site.path(folder, "refreshed", "20261214090507.html"), encoding="utf-8") as f:
         assert f.read().strip() == "<p>new look: Fresh</p>"
 
 

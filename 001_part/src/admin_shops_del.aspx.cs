@@ -32,7 +32,7 @@ public class shop_manage_admin_shops_del : System.Web.UI.Page
         TextBox3.Text = myset.Tables["aa"].Rows[0]["bigclassname"].ToString();
 
         //这里保存的是生成时候的文件名
-        TextBox2.Text = datetime.Hour.ToString() + datetime.Minute.ToString() + datetime.Second.ToString() + datetime.Year.ToString();
+        TextBox2.Text = datetime.ToString("yyyyMMddHHmmss");
     }
 
     protected void Del_news(object sender, EventArgs e)

@@ -38,8 +38,8 @@ public class news_manage_del : System.Web.UI.Page, System.Web.SessionState.IRequ
         SqlDataAdapter sda_time_1 = new SqlDataAdapter(sql_time_1, conn_time_1);
         sda_time_1.SelectCommand.Parameters.AddWithValue("@bh", TextBox1.Text);
         DataSet ds_time_1 = new DataSet();
-        // The time field is unpadded: 9:05:07 in 2023 gives "9572023", which must match the name
-        // the page generator used.
+        // The time gives the file name: 9:05:07 on 14 December 2023 gives "20231214090507", which
+        // must match the name the page generator used.
         sda_time_1.Fill(ds_time_1, "aa");
         conn_time_1.Close();
 
@@ -49,7 +49,7 @@ public class news_manage_del : System.Web.UI.Page, System.Web.SessionState.IRequ
         TextBox3.Text = ds_time_1.Tables["aa"].Rows[0]["bigclassname"].ToString();
         //转换数据库中的数据 使之匹配header生成的aspx.cs的文件名称
 
-        TextBox2.Text = time_1.Hour.ToString() + time_1.Minute.ToString() + time_1.Second.ToString() + time_1.Year.ToString();
+        TextBox2.Text = time_1.ToString("yyyyMMddHHmmss");
 
 
         

@@ -21,7 +21,7 @@ public partial class _admin_news : System.Web.UI.Page
         //自动生成目前系统时间
         TextBox3.Text = DateTime.Now.ToString();
         //自动生成保存新闻id
-        TextBox5.Text = DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString() + DateTime.Now.Second.ToString() + DateTime.Now.Year.ToString();
+        TextBox5.Text = DateTime.Parse(TextBox3.Text).ToString("yyyyMMddHHmmss");
         //编辑器上传时会用到id，为了不显示源码隐藏
         txtContent.Style.Add("display", "none");
         //调用编辑器，并传值参数

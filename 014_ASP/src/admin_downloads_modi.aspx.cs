@@ -78,7 +78,7 @@ namespace ASP
 			    TextBox9.Text = ds.Tables["aa"].Rows[0]["place"].ToString();
 			    DropDownList2.Text = ds.Tables["aa"].Rows[0]["dengji"].ToString();
 			    DateTime dt = DateTime.Parse(ds.Tables["aa"].Rows[0]["time"].ToString());
-			    TextBox10.Text = dt.Hour.ToString() + dt.Minute.ToString() + dt.Second.ToString() + dt.Year.ToString();
+			    TextBox10.Text = dt.ToString("yyyyMMddHHmmss");
 
 		    }
 		}

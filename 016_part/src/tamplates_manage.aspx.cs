@@ -128,7 +128,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
 
 
                     DateTime date = DateTime.Parse(ds2.Tables["aa"].Rows[i]["time"].ToString());
-                    String str3 = date.Hour.ToString() + date.Minute.ToString() + date.Second.ToString() + date.Year.ToString();
+                    String str3 = date.ToString("yyyyMMddHHmmss");
                     String str4 = ds2.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str3 + ".html";
 
                     System.IO.StreamWriter sw = System.IO.File.CreateText(Server.MapPath("../news/") + str4);
@@ -188,7 +188,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
 
 
                     DateTime dt = DateTime.Parse(ds4.Tables["aa"].Rows[i]["time"].ToString());
-                    String str9 = dt.Hour.ToString() + dt.Minute.ToString() + dt.Second.ToString() + dt.Year.ToString();
+                    String str9 = dt.ToString("yyyyMMddHHmmss");
                     String str10 = ds4.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str9 + ".html";
 
                     System.IO.StreamWriter sw2 = System.IO.File.CreateText(Server.MapPath("../downloads/") + str10);
@@ -248,7 +248,7 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
 
 
                     DateTime dt1 = DateTime.Parse(ds6.Tables["aa"].Rows[i]["shop_time"].ToString());
-                    String str14 = dt1.Hour.ToString() + dt1.Minute.ToString() + dt1.Second.ToString() + dt1.Year.ToString();
+                    String str14 = dt1.ToString("yyyyMMddHHmmss");
                     String str15 = ds6.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str14 + ".html";
 
                     System.IO.StreamWriter sw3 = System.IO.File.CreateText(Server.MapPath("../shops/") + str15);

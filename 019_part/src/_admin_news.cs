@@ -42,7 +42,7 @@ public class download_manage_admin_downloads_del : System.Web.UI.Page, System.We
         DateTime timename = DateTime.Parse(ds.Tables["aa"].Rows[0]["time"].ToString());
 
         TextBox3.Text = ds.Tables["aa"].Rows[0]["bigclassname"].ToString();
-        TextBox2.Text = timename.Hour.ToString() + timename.Minute.ToString() + timename.Second.ToString() + timename.Year.ToString();
+        TextBox2.Text = timename.ToString("yyyyMMddHHmmss");
 
     }
 

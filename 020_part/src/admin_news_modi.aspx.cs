@@ -46,10 +46,9 @@ partial class modi : System.Web.UI.Page
             TextBox3.Text = cb.Tables["aa"].Rows[0]["time"].ToString();
             TextBox4.Text = "alvetro team";
             DateTime time = DateTime.Parse(cb.Tables["aa"].Rows[0]["time"].ToString());
-            // Builds the static file name from the stored time, with no padding: hour 14, minute
-            // 3, second 9 gives "1439" followed by the four-digit year. A later change to the time
-            // field does not rename the file.
-            TextBox6.Text = time.Hour.ToString() + time.Minute.ToString() + time.Second.ToString() + time.Year.ToString();
+            // Builds the static file name from the stored time: 14:03:09 on 5 May 2023 gives
+            // "20230505140309". A later change to the time field does not rename the file.
+            TextBox6.Text = time.ToString("yyyyMMddHHmmss");
         }//if(!Ispostback)
     }
     public void Modi_news(object sender, EventArgs e)

@@ -61,7 +61,7 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
             TextBox9.Text = ds.Tables["aa"].Rows[0]["seller_phone"].ToString();
             TextBox10.Text = ds.Tables["aa"].Rows[0]["seller_email"].ToString();
             DateTime time = DateTime.Parse(ds.Tables["aa"].Rows[0]["shop_time"].ToString());
-            TextBox12.Text = time.Hour.ToString() + time.Minute.ToString() + time.Second.ToString() + time.Year.ToString();
+            TextBox12.Text = time.ToString("yyyyMMddHHmmss");
         }
     }
     public void Modi_shops(Object sender, EventArgs e)
