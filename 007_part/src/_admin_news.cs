@@ -88,12 +88,12 @@ public partial class _admin_news : System.Web.UI.Page
                 stro = ds.Tables["aa"].Rows[0]["example"].ToString();
                 //匹配范例文件，生成代码
 
-                stro = System.Text.RegularExpressions.Regex.Replace(stro, "E_title", "" + TextBox1.Text  + "");
-                stro = System.Text.RegularExpressions.Regex.Replace(stro, "E_bigclassname", "" + DropDownList1.Text + "");
-                stro = System.Text.RegularExpressions.Regex.Replace(stro, "E_color", "" + DropDownList2.Text + "");
-                stro = System.Text.RegularExpressions.Regex.Replace(stro, "E_author", "" + TextBox2.Text + "");
-                stro = System.Text.RegularExpressions.Regex.Replace(stro, "E_time", "" + TextBox3.Text + "");
-                stro = System.Text.RegularExpressions.Regex.Replace(stro, "E_content", "" + cnWords.Text + "");
+                stro = stro.Replace("E_title", "" + TextBox1.Text  + "");
+                stro = stro.Replace("E_bigclassname", "" + DropDownList1.Text + "");
+                stro = stro.Replace("E_color", "" + DropDownList2.Text + "");
+                stro = stro.Replace("E_author", "" + TextBox2.Text + "");
+                stro = stro.Replace("E_time", "" + TextBox3.Text + "");
+                stro = stro.Replace("E_content", "" + cnWords.Text + "");
 
                 //建立静态页面，并写入以上代码
                 string save_news_name;

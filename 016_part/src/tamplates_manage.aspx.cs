@@ -117,12 +117,12 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 {
 
                     String someString = TextBox1.Text;
-                    someString = Regex.Replace(someString, "E_title", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["title"].ToString()) + "");
-                    someString = Regex.Replace(someString, "E_bigclassname", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
-                    someString = Regex.Replace(someString, "E_color", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["color"].ToString()) + "");
-                    someString = Regex.Replace(someString, "E_author", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["author"].ToString()) + "");
-                    someString = Regex.Replace(someString, "E_time", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["time"].ToString()) + "");
-                    someString = Regex.Replace(someString, "E_content", "" + ds2.Tables["aa"].Rows[i]["content"].ToString() + "");
+                    someString = someString.Replace("E_title", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["title"].ToString()) + "");
+                    someString = someString.Replace("E_bigclassname", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    someString = someString.Replace("E_color", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["color"].ToString()) + "");
+                    someString = someString.Replace("E_author", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["author"].ToString()) + "");
+                    someString = someString.Replace("E_time", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["time"].ToString()) + "");
+                    someString = someString.Replace("E_content", "" + ds2.Tables["aa"].Rows[i]["content"].ToString() + "");
 
 
 
@@ -172,17 +172,17 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 {
 
                     String strSomething = TextBox2.Text;
-                    strSomething = Regex.Replace(strSomething, "E_name", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["name"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_pic", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["pic"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_infor", "" + ds4.Tables["aa"].Rows[i]["infor"].ToString() + "");
-                    strSomething = Regex.Replace(strSomething, "E_banquan", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["banquan"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_kaifa", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["kaifa"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_time", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["time"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_leixing", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["leixing"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_dengji", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["dengji"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_admin", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["admin"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_place", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["place"].ToString()) + "");
-                    strSomething = Regex.Replace(strSomething, "E_bigclassname", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_name", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["name"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_pic", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["pic"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_infor", "" + ds4.Tables["aa"].Rows[i]["infor"].ToString() + "");
+                    strSomething = strSomething.Replace("E_banquan", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["banquan"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_kaifa", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["kaifa"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_time", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["time"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_leixing", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["leixing"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_dengji", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["dengji"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_admin", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["admin"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_place", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["place"].ToString()) + "");
+                    strSomething = strSomething.Replace("E_bigclassname", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
 
 
 
@@ -231,18 +231,18 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 for (int i = 0; i < ada6.Fill(ds6, "aa"); i++)
                 {
                     String str13 = TextBox3.Text;
-                    str13 = Regex.Replace(str13, "E_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_name"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_infor", "" + ds6.Tables["aa"].Rows[i]["shop_infor"].ToString() + "");
-                    str13 = Regex.Replace(str13, "E_pic", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_pic"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_money", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_money"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_place", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_place"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_time"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_end_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_end_time"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_seller_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_name"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_seller_qq", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_qq"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_seller_phone", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_phone"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_seller_enmail", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_email"].ToString()) + "");
-                    str13 = Regex.Replace(str13, "E_classname", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    str13 = str13.Replace("E_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_name"].ToString()) + "");
+                    str13 = str13.Replace("E_infor", "" + ds6.Tables["aa"].Rows[i]["shop_infor"].ToString() + "");
+                    str13 = str13.Replace("E_pic", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_pic"].ToString()) + "");
+                    str13 = str13.Replace("E_money", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_money"].ToString()) + "");
+                    str13 = str13.Replace("E_place", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_place"].ToString()) + "");
+                    str13 = str13.Replace("E_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_time"].ToString()) + "");
+                    str13 = str13.Replace("E_end_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_end_time"].ToString()) + "");
+                    str13 = str13.Replace("E_seller_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_name"].ToString()) + "");
+                    str13 = str13.Replace("E_seller_qq", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_qq"].ToString()) + "");
+                    str13 = str13.Replace("E_seller_phone", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_phone"].ToString()) + "");
+                    str13 = str13.Replace("E_seller_enmail", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_email"].ToString()) + "");
+                    str13 = str13.Replace("E_classname", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
 
 
 

@@ -90,14 +90,14 @@ partial class modi : System.Web.UI.Page
                 myCmdd.Fill(myDss, "aa");
                 cc.Close();
                 string ss = myDss.Tables["aa"].Rows[0]["example"].ToString();
-                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_title", "" + TextBox1.Text + "");
-                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_bigclassname", "" + DropDownList1.Text + "");
-                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_color", "" + DropDownList2.Text + "");
-                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_author", "" + TextBox2.Text + "");
-                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_time", "" + TextBox3.Text + "");
+                ss = ss.Replace("E_title", "" + TextBox1.Text + "");
+                ss = ss.Replace("E_bigclassname", "" + DropDownList1.Text + "");
+                ss = ss.Replace("E_color", "" + DropDownList2.Text + "");
+                ss = ss.Replace("E_author", "" + TextBox2.Text + "");
+                ss = ss.Replace("E_time", "" + TextBox3.Text + "");
                 // Placeholders are replaced in order with the body last, so "E_" words inside the
                 // body text are left as written.
-                ss = System.Text.RegularExpressions.Regex.Replace(ss, "E_content", "" + cnWords.Text + "");
+                ss = ss.Replace("E_content", "" + cnWords.Text + "");
 
                 string hh = DropDownList1.Text + "/" + TextBox6.Text + ".html";
 

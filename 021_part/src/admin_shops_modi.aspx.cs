@@ -106,18 +106,18 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
                 cnn1.Close();
                 string temp = ds.Tables["aa"].Rows[2]["example"].ToString();
 
-                temp = Regex.Replace(temp, "E_name", "" + TextBox1.Text + "");
-                temp = Regex.Replace(temp, "E_infor", "" + cnWords.Text + "");
-                temp = Regex.Replace(temp, "E_pic", "" + TextBox2.Text + "");
-                temp = Regex.Replace(temp, "E_money", "" + TextBox3.Text + "");
-                temp = Regex.Replace(temp, "E_place", "" + TextBox4.Text + "");
-                temp = Regex.Replace(temp, "E_time", "" + TextBox5.Text + "");
-                temp = Regex.Replace(temp, "E_end_time", "" + TextBox6.Text + "");
-                temp = Regex.Replace(temp, "E_seller_name", "" + TextBox7.Text + "");
-                temp = Regex.Replace(temp, "E_seller_qq", "" + TextBox8.Text + "");
-                temp = Regex.Replace(temp, "E_seller_phone", "" + TextBox9.Text + "");
-                temp = Regex.Replace(temp, "E_seller_enmail", "" + TextBox10.Text + "");
-                temp = Regex.Replace(temp, "E_classname", "" + DropDownList1.Text + "");
+                temp = temp.Replace("E_name", "" + TextBox1.Text + "");
+                temp = temp.Replace("E_infor", "" + cnWords.Text + "");
+                temp = temp.Replace("E_pic", "" + TextBox2.Text + "");
+                temp = temp.Replace("E_money", "" + TextBox3.Text + "");
+                temp = temp.Replace("E_place", "" + TextBox4.Text + "");
+                temp = temp.Replace("E_time", "" + TextBox5.Text + "");
+                temp = temp.Replace("E_end_time", "" + TextBox6.Text + "");
+                temp = temp.Replace("E_seller_name", "" + TextBox7.Text + "");
+                temp = temp.Replace("E_seller_qq", "" + TextBox8.Text + "");
+                temp = temp.Replace("E_seller_phone", "" + TextBox9.Text + "");
+                temp = temp.Replace("E_seller_enmail", "" + TextBox10.Text + "");
+                temp = temp.Replace("E_classname", "" + DropDownList1.Text + "");
 
 
                 string theFileName = DropDownList1.Text + "/" + TextBox12.Text + ".html";
