@@ -100,7 +100,7 @@ def test_unknown_numbers_change_nothing(site, admin):
     before = site.sql("select count(*) from bigclass"), site.sql("select count(*) from news")
     assert admin.get("news_manage/del.aspx?bh=9999")[0] == 500
     assert admin.get("news_manage/admin_news_modi.aspx?bh=9999")[0] == 500
-    assert admin.submit("news_manage/admin_class_del.aspx?bh=9999", {})[1] == site.base + "news_manage/admin_news_manage.aspx"
+    assert "Something made mistake!" in admin.submit("news_manage/admin_class_del.aspx?bh=9999", {})[2]
     assert (site.sql("select count(*) from bigclass"), site.sql("select count(*) from news")) == before
 
 

@@ -61,6 +61,7 @@ public class shop_manage_admin_shops_del : System.Web.UI.Page
             catch
             {
                 Response.Write("Class file database error!");
+                return;
             }
             Response.Redirect("admin_shops_manage.aspx?classname='" + TextBox3.Text + "'");
         }

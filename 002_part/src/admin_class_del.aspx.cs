@@ -96,6 +96,7 @@ public class shop_manage_admin_class_del : System.Web.UI.Page
             catch
             {
                 Response.Write("Class file database error!");
+                return;
             }
 
             Response.Redirect("admin_shops_manage.aspx");

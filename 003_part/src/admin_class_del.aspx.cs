@@ -72,11 +72,13 @@ protected void Del_class(Object sender, EventArgs e)
 	   catch
 		   {
 		   Response.Write("Class file database error!");   
+		   return;
 		   }
 	}
 catch
 {
 Response.Write("Something made mistake!");
+return;
 }
 Response.Redirect("admin_news_manage.aspx");
 }

@@ -85,6 +85,7 @@ public class news_manage_del : System.Web.UI.Page, System.Web.SessionState.IRequ
             catch
             {
                 Response.Write("Class file database error!");
+                return;
             }
             //跳转
             Response.Redirect("admin_news_manage.aspx?classname='" + TextBox3.Text + "'");

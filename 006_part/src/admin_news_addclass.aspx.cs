@@ -23,9 +23,9 @@ public partial class class_add : System.Web.UI.Page
     {
        try
        {
-           // Rejects names that are empty or that would resolve to a path outside the news folder,
-           // before the database is touched.
-           if (TextBox1.Text == "" || GetNewsFolder(TextBox1.Text) == null)
+           // Rejects names that are empty, that would resolve to a path outside the news folder or
+           // whose folder already exists, before the database is touched.
+           if (TextBox1.Text == "" || GetNewsFolder(TextBox1.Text) == null || System.IO.Directory.Exists(GetNewsFolder(TextBox1.Text)))
            {
                Response.Redirect("../error/news_error.htm");
            }

@@ -38,9 +38,9 @@ public class download_manage_admin_download_manage : System.Web.UI.Page
         try
         {
             // The folder path is worked out only for non-empty input, and null means the name
-            // would leave the downloads root.
+            // would leave the downloads root; a folder that already exists is refused before the insert.
             string classFolder = TextBox1.Text == "" ? null : GetDownloadClassFolder(TextBox1.Text);
-            if (TextBox1.Text == "" || classFolder == null)
+            if (TextBox1.Text == "" || classFolder == null || System.IO.Directory.Exists(classFolder))
             {
                 Response.Redirect("../error/news_error.htm");
             }
@@ -84,6 +84,7 @@ public class download_manage_admin_download_manage : System.Web.UI.Page
                     catch
                     {
                         Response.Write("Class file database error!");
+                        return;
                     }
                     Response.Redirect("admin_downloads_manage.aspx");
                 }

@@ -20,8 +20,8 @@ public partial class shop_manage_admin_shops_manage : System.Web.UI.Page
         }
     }
     /// <summary>
-    /// Adds a category: the name must be non-empty, stay inside the shops folder and not exist in
-    /// shop_class. Only then is a row inserted and a folder created.
+    /// Adds a category: the name must be non-empty, stay inside the shops folder, have no folder yet
+    /// and not exist in shop_class. Only then is a row inserted and a folder created.
     /// </summary>
     protected void Add_shop_class(object sender,EventArgs e)
     {
@@ -41,7 +41,7 @@ public partial class shop_manage_admin_shops_manage : System.Web.UI.Page
                 // GetFullPath collapses ".." and similar parts of the typed name, so the check
                 // below sees the real target folder.
                 string classDir = System.IO.Path.GetFullPath(shopsDir + TextBox1.Text);
-                if (!IsInsideFolder(shopsDir, classDir))
+                if (!IsInsideFolder(shopsDir, classDir) || System.IO.Directory.Exists(classDir))
                 {
                     Response.Redirect("../error/news_error.htm");
                 }
@@ -83,6 +83,7 @@ public partial class shop_manage_admin_shops_manage : System.Web.UI.Page
                     catch
                     {
                         Response.Write("Class file database error!");
+                        return;
                     }
                     Response.Redirect("admin_shops_manage.aspx");
                 }

@@ -74,6 +74,7 @@ public class download_manage_admin_downloads_del : System.Web.UI.Page, System.We
             catch
             {
                 Response.Write("Class file database error!");
+                return;
             }
             Response.Redirect("admin_downloads_manage.aspx?classname='" + TextBox3.Text + "'");
         }

@@ -76,13 +76,14 @@ public class download_manage_admin_class_del : System.Web.UI.Page, System.Web.Se
                     Response.Redirect("../error/news_error.htm");
                 }
 
-                // Response.Redirect ends the request by throwing, so the later redirect is reached
-                // only after the inner catch has run.
+                // Response.Redirect ends the request by throwing; a failed delete returns from the
+                // catch below, so its message stays on the page instead of the list.
                 Response.Redirect("admin_downloads_manage.aspx");
             }
             catch
             {
                 Response.Write("Class file database error!");
+                return;
             }
 
             Response.Redirect("admin_downloads_manage.aspx");
