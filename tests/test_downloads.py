@@ -81,8 +81,8 @@ def test_delete_download_deletes_the_row_and_its_page(site, admin):
 
 def test_unknown_numbers_change_nothing(site, admin):
     before = site.sql("select count(*) from download_class"), site.sql("select count(*) from downloads")
-    assert admin.get("download_manage/admin_downloads_del.aspx?bh=9999")[0] == 500
-    assert admin.get("download_manage/admin_downloads_modi.aspx?bh=9999")[0] == 500
+    assert admin.get("download_manage/admin_downloads_del.aspx?bh=9999")[1] == site.base + ERROR
+    assert admin.get("download_manage/admin_downloads_modi.aspx?bh=9999")[1] == site.base + ERROR
     assert "Something made mistake!" in admin.submit("download_manage/admin_class_del.aspx?bh=9999", {})[2]
     assert (site.sql("select count(*) from download_class"), site.sql("select count(*) from downloads")) == before
 

@@ -98,8 +98,8 @@ def test_delete_article_deletes_the_row_and_its_page(site, admin):
 
 def test_unknown_numbers_change_nothing(site, admin):
     before = site.sql("select count(*) from bigclass"), site.sql("select count(*) from news")
-    assert admin.get("news_manage/del.aspx?bh=9999")[0] == 500
-    assert admin.get("news_manage/admin_news_modi.aspx?bh=9999")[0] == 500
+    assert admin.get("news_manage/del.aspx?bh=9999")[1] == site.base + ERROR
+    assert admin.get("news_manage/admin_news_modi.aspx?bh=9999")[1] == site.base + ERROR
     assert "Something made mistake!" in admin.submit("news_manage/admin_class_del.aspx?bh=9999", {})[2]
     assert (site.sql("select count(*) from bigclass"), site.sql("select count(*) from news")) == before
 

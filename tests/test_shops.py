@@ -82,8 +82,8 @@ def test_delete_item_deletes_the_row_and_its_page(site, admin):
 
 def test_unknown_numbers_change_nothing(site, admin):
     before = site.sql("select count(*) from shop_class"), site.sql("select count(*) from shops")
-    assert admin.get("shop_manage/admin_shops_del.aspx?bh=9999")[0] == 500
-    assert admin.get("shop_manage/admin_shops_modi.aspx?bh=9999")[0] == 500
+    assert admin.get("shop_manage/admin_shops_del.aspx?bh=9999")[1] == site.base + ERROR
+    assert admin.get("shop_manage/admin_shops_modi.aspx?bh=9999")[1] == site.base + ERROR
     assert "Something made mistake!" in admin.submit("shop_manage/admin_class_del.aspx?bh=9999", {})[2]
     assert (site.sql("select count(*) from shop_class"), site.sql("select count(*) from shops")) == before
 

@@ -26,6 +26,8 @@ public class shop_manage_admin_shops_del : System.Web.UI.Page
         DataSet myset = new DataSet();
         DataAdap.Fill(myset, "aa");
         Conn.Close();
+        if (myset.Tables["aa"].Rows.Count == 0)
+            Response.Redirect("../error/news_error.htm");
 
         DateTime datetime = DateTime.Parse(myset.Tables["aa"].Rows[0]["shop_time"].ToString());
 

@@ -43,7 +43,11 @@ public class news_manage_del : System.Web.UI.Page, System.Web.SessionState.IRequ
         sda_time_1.Fill(ds_time_1, "aa");
         conn_time_1.Close();
 
-        // Rows[0] throws when no entry has this bh, so only existing entries can be loaded.
+        // Only existing entries can be loaded; any other bh goes to the error page.
+        if (ds_time_1.Tables["aa"].Rows.Count == 0)
+        {
+            Response.Redirect("../error/news_error.htm");
+        }
         DateTime time_1 = DateTime.Parse(ds_time_1.Tables["aa"].Rows[0]["time"].ToString());
         //指定bigclassname
         TextBox3.Text = ds_time_1.Tables["aa"].Rows[0]["bigclassname"].ToString();

@@ -23,6 +23,8 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
         DataSet ds = new DataSet();
         ada.Fill(ds, "aa");
         conn.Close();
+        if (ds.Tables["aa"].Rows.Count == 0)
+            Response.Redirect("../error/news_error.htm");
 
         Label1.Text = ds.Tables["aa"].Rows[0]["bh"].ToString();
         Label2.Text = this.TextBox1.Text;

@@ -36,6 +36,10 @@ public partial class download_manage_class_modi : System.Web.UI.Page
             DataSet ds = new DataSet();
             jod.Fill(ds, "aa");
             conn.Close();
+            if (ds.Tables["aa"].Rows.Count == 0)
+            {
+                Response.Redirect("../error/news_error.htm");
+            }
 
             Label1.Text = ds.Tables["aa"].Rows[0]["bh"].ToString();
             Label2.Text = TextBox1.Text;

@@ -35,6 +35,10 @@ public class shop_manage_admin_shops_class_modi : System.Web.UI.Page
             DataSet myds = new DataSet();
             mydataadp.Fill(myds, "aa");
             myconn.Close();
+            if (myds.Tables["aa"].Rows.Count == 0)
+            {
+                Response.Redirect("../error/news_error.htm");
+            }
             Label1.Text = myds.Tables["aa"].Rows[0]["bh"].ToString();
             Label2.Text = TextBox1.Text;
         }

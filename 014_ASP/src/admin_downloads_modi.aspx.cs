@@ -64,6 +64,8 @@ namespace ASP
 			    System.Data.DataSet ds = new System.Data.DataSet();
 			    da.Fill(ds, "aa");
 			    conn.Close();
+			    if (ds.Tables["aa"].Rows.Count == 0)
+				Response.Redirect("../error/news_error.htm");
                 txtContent.Style.Add("display", "none");
                 txtContent.Text = ds.Tables["aa"].Rows[0]["infor"].ToString();
                 eWebEditor1.Attributes.Add("src", "../editor/eWebEditor.htm?id=txtContent&style=gray&savepathfilename=d_savepathfilename");

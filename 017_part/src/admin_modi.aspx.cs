@@ -33,6 +33,10 @@ public class tools_manage_admin_modi : System.Web.UI.Page, System.Web.SessionSta
             DataSet ds = new DataSet();
             sqlda.Fill(ds, "aa");
             conn.Close();
+            if (ds.Tables["aa"].Rows.Count == 0)
+            {
+                Response.Redirect("../error/news_error.htm");
+            }
             this.Label1.Text = ds.Tables["aa"].Rows[0]["bh"].ToString();
             this.Label2.Text = TextBox1.Text;
 

@@ -38,6 +38,10 @@ public class download_manage_admin_downloads_del : System.Web.UI.Page, System.We
         DataSet ds = new DataSet();
         da.Fill(ds, "aa");
         conn.Close();
+        if (ds.Tables["aa"].Rows.Count == 0)
+        {
+            Response.Redirect("../error/news_error.htm");
+        }
 
         DateTime timename = DateTime.Parse(ds.Tables["aa"].Rows[0]["time"].ToString());
 

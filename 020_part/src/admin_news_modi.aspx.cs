@@ -27,10 +27,11 @@ partial class modi : System.Web.UI.Page
             SqlDataAdapter cc = new SqlDataAdapter(bb, aa);
             cc.SelectCommand.Parameters.AddWithValue("@bh", TextBox5.Text);
             DataSet cb = new DataSet();
-            // Rows[0] is read below with no row-count check, so a "bh" value that matches no
-            // article throws here.
+            // A "bh" value that matches no article goes to the error page.
             cc.Fill(cb, "aa");
             aa.Close();
+            if (cb.Tables["aa"].Rows.Count == 0)
+                Response.Redirect("../error/news_error.htm");
 
             // The body stays in a hidden text box; the editor frame finds it through id=txtContent
             // in its src query and writes edits back into it.

@@ -46,6 +46,10 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
             DataSet ds = new DataSet();
             da.Fill(ds, "aa");
             cnn.Close();
+            if (ds.Tables["aa"].Rows.Count == 0)
+            {
+                Response.Redirect("../error/news_error.htm");
+            }
             txtContent.Style.Add("display", "none");
             txtContent.Text = ds.Tables["aa"].Rows[0]["shop_infor"].ToString();
             eWebEditor1.Attributes.Add("src", "../editor/eWebEditor.htm?id=txtContent&style=gray&savepathfilename=d_savepathfilename");
