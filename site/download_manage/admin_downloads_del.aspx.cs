@@ -62,13 +62,13 @@ public class download_manage_admin_downloads_del : System.Web.UI.Page, System.We
             comm.Parameters.AddWithValue("@bh", TextBox1.Text);
             comm.ExecuteNonQuery();
             conn.Close();
-            string sje;
-            sje = "../downloads/" + TextBox3.Text + "/" + TextBox2.Text + ".html";
+            string file;
+            file = "../downloads/" + TextBox3.Text + "/" + TextBox2.Text + ".html";
             try
             {
-                if (File.Exists(Server.MapPath(sje)))
+                if (File.Exists(Server.MapPath(file)))
                 {
-                    File.Delete(Server.MapPath(sje));
+                    File.Delete(Server.MapPath(file));
                 }
                 else
                 {

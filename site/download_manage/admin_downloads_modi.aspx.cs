@@ -124,36 +124,36 @@ namespace ASP
                     System.Data.DataSet ds2 = new System.Data.DataSet();
                     da2.Fill(ds2, "aa");
                     conn2.Close();
-                    string ssss;
-                    ssss = ds2.Tables["aa"].Rows[1]["example"].ToString();
-                    ssss = ssss.Replace("E_name", "" + TextBox1.Text + "");
-                    ssss = ssss.Replace("E_pic", "" + TextBox2.Text + "");
-                    ssss = ssss.Replace("E_infor", "" + cnWords.Text + "");
-                    ssss = ssss.Replace("E_banquan", "" + TextBox3.Text + "");
-                    ssss = ssss.Replace("E_kaifa", "" + TextBox4.Text + "");
-                    ssss = ssss.Replace("E_time", "" + TextBox6.Text + "");
-                    ssss = ssss.Replace("E_leixing", "" + TextBox7.Text + "");
-                    ssss = ssss.Replace("E_dengji", "" + DropDownList2.Text + "");
-                    ssss = ssss.Replace("E_admin", "" + TextBox8.Text + "");
-                    ssss = ssss.Replace("E_place", "" + TextBox9.Text + "");
-                    ssss = ssss.Replace("E_bigclassname", "" + DropDownList1.Text + "");
-                    string pppp;
-                    pppp = DropDownList1.Text + "/" + TextBox10.Text + ".html";
+                    string html;
+                    html = ds2.Tables["aa"].Rows[1]["example"].ToString();
+                    html = html.Replace("E_name", "" + TextBox1.Text + "");
+                    html = html.Replace("E_pic", "" + TextBox2.Text + "");
+                    html = html.Replace("E_infor", "" + cnWords.Text + "");
+                    html = html.Replace("E_banquan", "" + TextBox3.Text + "");
+                    html = html.Replace("E_kaifa", "" + TextBox4.Text + "");
+                    html = html.Replace("E_time", "" + TextBox6.Text + "");
+                    html = html.Replace("E_leixing", "" + TextBox7.Text + "");
+                    html = html.Replace("E_dengji", "" + DropDownList2.Text + "");
+                    html = html.Replace("E_admin", "" + TextBox8.Text + "");
+                    html = html.Replace("E_place", "" + TextBox9.Text + "");
+                    html = html.Replace("E_bigclassname", "" + DropDownList1.Text + "");
+                    string pagePath;
+                    pagePath = DropDownList1.Text + "/" + TextBox10.Text + ".html";
                     string downloadsDir = Server.MapPath("../downloads/");
                     string downloadsRoot = System.IO.Path.GetFullPath(downloadsDir);
                     if (!downloadsRoot.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                     {
                         downloadsRoot += System.IO.Path.DirectorySeparatorChar;
                     }
-                    string targetFile = System.IO.Path.GetFullPath(downloadsDir + pppp);
+                    string targetFile = System.IO.Path.GetFullPath(downloadsDir + pagePath);
                     if (!targetFile.StartsWith(downloadsRoot, StringComparison.OrdinalIgnoreCase))
                     {
                         Response.Redirect("../error/news_error.htm");
                         return;
                     }
-                    System.IO.StreamWriter sww = System.IO.File.CreateText(targetFile);
-                    sww.WriteLine(ssss);
-                    sww.Close();
+                    System.IO.StreamWriter sw = System.IO.File.CreateText(targetFile);
+                    sw.WriteLine(html);
+                    sw.Close();
                     Response.Redirect("admin_downloads_manage.aspx");
                 }
             }

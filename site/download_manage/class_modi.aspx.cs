@@ -31,10 +31,10 @@ public partial class download_manage_class_modi : System.Web.UI.Page
             conn.Open();
             string sql;
             sql = "select * from download_class where classname=@classname";
-            SqlDataAdapter jod = new SqlDataAdapter(sql, conn);
-            jod.SelectCommand.Parameters.AddWithValue("@classname", TextBox1.Text);
+            SqlDataAdapter da = new SqlDataAdapter(sql, conn);
+            da.SelectCommand.Parameters.AddWithValue("@classname", TextBox1.Text);
             DataSet ds = new DataSet();
-            jod.Fill(ds, "aa");
+            da.Fill(ds, "aa");
             conn.Close();
             if (ds.Tables["aa"].Rows.Count == 0)
             {

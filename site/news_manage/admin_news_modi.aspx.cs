@@ -21,32 +21,32 @@ partial class modi : System.Web.UI.Page
         if (!IsPostBack)
         {
             TextBox5.Text = Request.QueryString["bh"];
-            SqlConnection aa = db.CreateConnection();
-            aa.Open();
-            string bb = "select * from news where bh=@bh";
-            SqlDataAdapter cc = new SqlDataAdapter(bb, aa);
-            cc.SelectCommand.Parameters.AddWithValue("@bh", TextBox5.Text);
-            DataSet cb = new DataSet();
+            SqlConnection conn = db.CreateConnection();
+            conn.Open();
+            string sql = "select * from news where bh=@bh";
+            SqlDataAdapter da = new SqlDataAdapter(sql, conn);
+            da.SelectCommand.Parameters.AddWithValue("@bh", TextBox5.Text);
+            DataSet ds = new DataSet();
             // A "bh" value that matches no article goes to the error page.
-            cc.Fill(cb, "aa");
-            aa.Close();
-            if (cb.Tables["aa"].Rows.Count == 0)
+            da.Fill(ds, "aa");
+            conn.Close();
+            if (ds.Tables["aa"].Rows.Count == 0)
                 Response.Redirect("../error/news_error.htm");
 
             // The body stays in a hidden text box; the editor frame finds it through id=txtContent
             // in its src query and writes edits back into it.
             this.txtContent.Style.Add("display", "none");
-            txtContent.Text = cb.Tables["aa"].Rows[0]["content"].ToString();
+            txtContent.Text = ds.Tables["aa"].Rows[0]["content"].ToString();
             this.eWebEditor1.Attributes.Add("src", "../editor/eWebEditor.htm?id=txtContent&style=gray&savepathfilename=d_savepathfilename");
 
             
-            TextBox1.Text = cb.Tables["aa"].Rows[0]["title"].ToString();
-            DropDownList1.Text = cb.Tables["aa"].Rows[0]["bigclassname"].ToString();
-            DropDownList2.Text = cb.Tables["aa"].Rows[0]["color"].ToString();
-            TextBox2.Text = cb.Tables["aa"].Rows[0]["author"].ToString();
-            TextBox3.Text = cb.Tables["aa"].Rows[0]["time"].ToString();
+            TextBox1.Text = ds.Tables["aa"].Rows[0]["title"].ToString();
+            DropDownList1.Text = ds.Tables["aa"].Rows[0]["bigclassname"].ToString();
+            DropDownList2.Text = ds.Tables["aa"].Rows[0]["color"].ToString();
+            TextBox2.Text = ds.Tables["aa"].Rows[0]["author"].ToString();
+            TextBox3.Text = ds.Tables["aa"].Rows[0]["time"].ToString();
             TextBox4.Text = "alvetro team";
-            DateTime time = DateTime.Parse(cb.Tables["aa"].Rows[0]["time"].ToString());
+            DateTime time = DateTime.Parse(ds.Tables["aa"].Rows[0]["time"].ToString());
             // Builds the static file name from the stored time: 14:03:09 on 5 May 2023 gives
             // "20230505140309". A later change to the time field does not rename the file.
             TextBox6.Text = time.ToString("yyyyMMddHHmmss");
@@ -83,38 +83,38 @@ partial class modi : System.Web.UI.Page
                 myCmd.ExecuteNonQuery();
                 cn.Close();
 
-                SqlConnection cc = db.CreateConnection();
-                cc.Open();
-                string cmdStrr = "select * from example";
-                SqlDataAdapter myCmdd = new SqlDataAdapter(cmdStrr, cc);
-                DataSet myDss = new DataSet();
-                myCmdd.Fill(myDss, "aa");
-                cc.Close();
-                string ss = myDss.Tables["aa"].Rows[0]["example"].ToString();
-                ss = ss.Replace("E_title", "" + TextBox1.Text + "");
-                ss = ss.Replace("E_bigclassname", "" + DropDownList1.Text + "");
-                ss = ss.Replace("E_color", "" + DropDownList2.Text + "");
-                ss = ss.Replace("E_author", "" + TextBox2.Text + "");
-                ss = ss.Replace("E_time", "" + TextBox3.Text + "");
+                SqlConnection cn2 = db.CreateConnection();
+                cn2.Open();
+                string selectStr = "select * from example";
+                SqlDataAdapter myAdapter = new SqlDataAdapter(selectStr, cn2);
+                DataSet myDs = new DataSet();
+                myAdapter.Fill(myDs, "aa");
+                cn2.Close();
+                string html = myDs.Tables["aa"].Rows[0]["example"].ToString();
+                html = html.Replace("E_title", "" + TextBox1.Text + "");
+                html = html.Replace("E_bigclassname", "" + DropDownList1.Text + "");
+                html = html.Replace("E_color", "" + DropDownList2.Text + "");
+                html = html.Replace("E_author", "" + TextBox2.Text + "");
+                html = html.Replace("E_time", "" + TextBox3.Text + "");
                 // Placeholders are replaced in order with the body last, so "E_" words inside the
                 // body text are left as written.
-                ss = ss.Replace("E_content", "" + cnWords.Text + "");
+                html = html.Replace("E_content", "" + cnWords.Text + "");
 
-                string hh = DropDownList1.Text + "/" + TextBox6.Text + ".html";
+                string pagePath = DropDownList1.Text + "/" + TextBox6.Text + ".html";
 
                 // A trailing separator is added so the prefix test below rejects sibling folders
                 // such as "news2".
                 string newsDir = Path.GetFullPath(Server.MapPath("../news/"));
                 if (!newsDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     newsDir += Path.DirectorySeparatorChar;
-                string filePath = Path.GetFullPath(Path.Combine(newsDir, hh));
+                string filePath = Path.GetFullPath(Path.Combine(newsDir, pagePath));
                 // Category text forms part of the path; any result that resolves outside the news
                 // folder is refused.
                 if (!filePath.StartsWith(newsDir, StringComparison.OrdinalIgnoreCase))
                     throw new InvalidOperationException();
 
                 StreamWriter sw = File.CreateText(filePath);
-                sw.WriteLine(ss);
+                sw.WriteLine(html);
                 sw.Close();
 
                 Response.Redirect("admin_news_manage.aspx");

@@ -17,8 +17,8 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
 
         SqlConnection conn = db.CreateConnection();
         conn.Open();
-        string count = "select * from bigclass where bigclassname=@bigclassname";
-        SqlDataAdapter ada = new SqlDataAdapter(count, conn);
+        string sql = "select * from bigclass where bigclassname=@bigclassname";
+        SqlDataAdapter ada = new SqlDataAdapter(sql, conn);
         ada.SelectCommand.Parameters.AddWithValue("@bigclassname", this.TextBox1.Text);
         DataSet ds = new DataSet();
         ada.Fill(ds, "aa");
@@ -41,8 +41,8 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
 
         SqlConnection conn = db.CreateConnection();
         conn.Open();
-        string count = "update news set bigclassname=@newname where bigclassname=@oldname";
-        SqlCommand myCommand = new SqlCommand(count, conn);
+        string sql = "update news set bigclassname=@newname where bigclassname=@oldname";
+        SqlCommand myCommand = new SqlCommand(sql, conn);
         myCommand.Parameters.AddWithValue("@newname", this.TextBox1.Text);
         myCommand.Parameters.AddWithValue("@oldname", this.Label2.Text);
         myCommand.ExecuteNonQuery();
@@ -50,8 +50,8 @@ public partial class news_manage_admin_class_modi : System.Web.UI.Page
 
         SqlConnection conn1 = db.CreateConnection();
         conn1.Open();
-        string count1 = "update bigclass set bigclassname=@newname where bh=@bh";
-        SqlCommand myCommand1 = new SqlCommand(count1, conn1);
+        string sql1 = "update bigclass set bigclassname=@newname where bh=@bh";
+        SqlCommand myCommand1 = new SqlCommand(sql1, conn1);
         myCommand1.Parameters.AddWithValue("@newname", this.TextBox1.Text);
         myCommand1.Parameters.AddWithValue("@bh", this.Label1.Text);
         myCommand1.ExecuteNonQuery();

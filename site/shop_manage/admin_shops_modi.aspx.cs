@@ -40,8 +40,8 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
             TextBox11.Text = Request.QueryString["bh"];
             SqlConnection cnn = db.CreateConnection();
             cnn.Open();
-            string strCategory = "select * from shops where bh=@bh";
-            SqlDataAdapter da = new SqlDataAdapter(strCategory, cnn);
+            string sql = "select * from shops where bh=@bh";
+            SqlDataAdapter da = new SqlDataAdapter(sql, cnn);
             da.SelectCommand.Parameters.AddWithValue("@bh", TextBox11.Text);
             DataSet ds = new DataSet();
             da.Fill(ds, "aa");
@@ -81,8 +81,8 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
                 SqlConnection cnn = db.CreateConnection();//读取SQLserver配置文件并连接到服务器，返回该连接实例
                 cnn.Open();//打开连接
                 cnWords.Text = txtContent.Text;
-                string strInsert = "update shops set shop_name=@shop_name,bigclassname=@bigclassname,shop_pic=@shop_pic,shop_money=@shop_money,shop_infor=@shop_infor,shop_place=@shop_place,shop_time=@shop_time,shop_end_time=@shop_end_time,seller_name=@seller_name,seller_qq=@seller_qq, seller_phone=@seller_phone,seller_email=@seller_email where bh=@bh";//更新的SQL语句
-                SqlCommand cnnc = new SqlCommand(strInsert, cnn);//创建命令对象包含连接和sql语句
+                string strUpdate = "update shops set shop_name=@shop_name,bigclassname=@bigclassname,shop_pic=@shop_pic,shop_money=@shop_money,shop_infor=@shop_infor,shop_place=@shop_place,shop_time=@shop_time,shop_end_time=@shop_end_time,seller_name=@seller_name,seller_qq=@seller_qq, seller_phone=@seller_phone,seller_email=@seller_email where bh=@bh";//更新的SQL语句
+                SqlCommand cnnc = new SqlCommand(strUpdate, cnn);//创建命令对象包含连接和sql语句
                 cnnc.Parameters.AddWithValue("@shop_name", TextBox1.Text);
                 cnnc.Parameters.AddWithValue("@bigclassname", DropDownList1.Text);
                 cnnc.Parameters.AddWithValue("@shop_pic", TextBox2.Text);
@@ -103,25 +103,25 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
                 //若发布成功 则添加静态HTML页面
                 SqlConnection cnn1 = db.CreateConnection();
                 cnn1.Open();
-                string strCategory = "select * from example";
-                SqlDataAdapter da = new SqlDataAdapter(strCategory, cnn1);
+                string sql = "select * from example";
+                SqlDataAdapter da = new SqlDataAdapter(sql, cnn1);
                 DataSet ds = new DataSet();
                 da.Fill(ds, "aa");
                 cnn1.Close();
-                string temp = ds.Tables["aa"].Rows[2]["example"].ToString();
+                string html = ds.Tables["aa"].Rows[2]["example"].ToString();
 
-                temp = temp.Replace("E_name", "" + TextBox1.Text + "");
-                temp = temp.Replace("E_infor", "" + cnWords.Text + "");
-                temp = temp.Replace("E_pic", "" + TextBox2.Text + "");
-                temp = temp.Replace("E_money", "" + TextBox3.Text + "");
-                temp = temp.Replace("E_place", "" + TextBox4.Text + "");
-                temp = temp.Replace("E_time", "" + TextBox5.Text + "");
-                temp = temp.Replace("E_end_time", "" + TextBox6.Text + "");
-                temp = temp.Replace("E_seller_name", "" + TextBox7.Text + "");
-                temp = temp.Replace("E_seller_qq", "" + TextBox8.Text + "");
-                temp = temp.Replace("E_seller_phone", "" + TextBox9.Text + "");
-                temp = temp.Replace("E_seller_enmail", "" + TextBox10.Text + "");
-                temp = temp.Replace("E_classname", "" + DropDownList1.Text + "");
+                html = html.Replace("E_name", "" + TextBox1.Text + "");
+                html = html.Replace("E_infor", "" + cnWords.Text + "");
+                html = html.Replace("E_pic", "" + TextBox2.Text + "");
+                html = html.Replace("E_money", "" + TextBox3.Text + "");
+                html = html.Replace("E_place", "" + TextBox4.Text + "");
+                html = html.Replace("E_time", "" + TextBox5.Text + "");
+                html = html.Replace("E_end_time", "" + TextBox6.Text + "");
+                html = html.Replace("E_seller_name", "" + TextBox7.Text + "");
+                html = html.Replace("E_seller_qq", "" + TextBox8.Text + "");
+                html = html.Replace("E_seller_phone", "" + TextBox9.Text + "");
+                html = html.Replace("E_seller_enmail", "" + TextBox10.Text + "");
+                html = html.Replace("E_classname", "" + DropDownList1.Text + "");
 
 
                 string theFileName = DropDownList1.Text + "/" + TextBox12.Text + ".html";
@@ -138,7 +138,7 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
                 else
                 {
                     StreamWriter sw = File.CreateText(fullPath);
-                    sw.WriteLine(temp);
+                    sw.WriteLine(html);
                     sw.Close();
 
 

@@ -116,23 +116,23 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 for (int i = 0; i < ada2.Fill(ds2, "aa"); i++)
                 {
 
-                    String someString = TextBox1.Text;
-                    someString = someString.Replace("E_title", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["title"].ToString()) + "");
-                    someString = someString.Replace("E_bigclassname", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
-                    someString = someString.Replace("E_color", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["color"].ToString()) + "");
-                    someString = someString.Replace("E_author", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["author"].ToString()) + "");
-                    someString = someString.Replace("E_time", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["time"].ToString()) + "");
-                    someString = someString.Replace("E_content", "" + ds2.Tables["aa"].Rows[i]["content"].ToString() + "");
+                    String html = TextBox1.Text;
+                    html = html.Replace("E_title", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["title"].ToString()) + "");
+                    html = html.Replace("E_bigclassname", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    html = html.Replace("E_color", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["color"].ToString()) + "");
+                    html = html.Replace("E_author", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["author"].ToString()) + "");
+                    html = html.Replace("E_time", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["time"].ToString()) + "");
+                    html = html.Replace("E_content", "" + ds2.Tables["aa"].Rows[i]["content"].ToString() + "");
 
 
 
 
                     DateTime date = DateTime.Parse(ds2.Tables["aa"].Rows[i]["time"].ToString());
-                    String str3 = date.ToString("yyyyMMddHHmmss");
-                    String str4 = ds2.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str3 + ".html";
+                    String pageName = date.ToString("yyyyMMddHHmmss");
+                    String pagePath = ds2.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + pageName + ".html";
 
-                    System.IO.StreamWriter sw = System.IO.File.CreateText(Server.MapPath("../news/") + str4);
-                    sw.WriteLine(someString);
+                    System.IO.StreamWriter sw = System.IO.File.CreateText(Server.MapPath("../news/") + pagePath);
+                    sw.WriteLine(html);
                     sw.Close();       
                 }
                   
@@ -171,28 +171,28 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 for (int i = 0; i < ada4.Fill(ds4, "aa"); i++)
                 {
 
-                    String strSomething = TextBox2.Text;
-                    strSomething = strSomething.Replace("E_name", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["name"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_pic", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["pic"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_infor", "" + ds4.Tables["aa"].Rows[i]["infor"].ToString() + "");
-                    strSomething = strSomething.Replace("E_banquan", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["banquan"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_kaifa", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["kaifa"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_time", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["time"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_leixing", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["leixing"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_dengji", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["dengji"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_admin", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["admin"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_place", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["place"].ToString()) + "");
-                    strSomething = strSomething.Replace("E_bigclassname", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    String html = TextBox2.Text;
+                    html = html.Replace("E_name", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["name"].ToString()) + "");
+                    html = html.Replace("E_pic", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["pic"].ToString()) + "");
+                    html = html.Replace("E_infor", "" + ds4.Tables["aa"].Rows[i]["infor"].ToString() + "");
+                    html = html.Replace("E_banquan", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["banquan"].ToString()) + "");
+                    html = html.Replace("E_kaifa", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["kaifa"].ToString()) + "");
+                    html = html.Replace("E_time", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["time"].ToString()) + "");
+                    html = html.Replace("E_leixing", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["leixing"].ToString()) + "");
+                    html = html.Replace("E_dengji", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["dengji"].ToString()) + "");
+                    html = html.Replace("E_admin", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["admin"].ToString()) + "");
+                    html = html.Replace("E_place", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["place"].ToString()) + "");
+                    html = html.Replace("E_bigclassname", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
 
 
 
 
                     DateTime dt = DateTime.Parse(ds4.Tables["aa"].Rows[i]["time"].ToString());
-                    String str9 = dt.ToString("yyyyMMddHHmmss");
-                    String str10 = ds4.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str9 + ".html";
+                    String pageName = dt.ToString("yyyyMMddHHmmss");
+                    String pagePath = ds4.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + pageName + ".html";
 
-                    System.IO.StreamWriter sw2 = System.IO.File.CreateText(Server.MapPath("../downloads/") + str10);
-                    sw2.WriteLine(strSomething);
+                    System.IO.StreamWriter sw2 = System.IO.File.CreateText(Server.MapPath("../downloads/") + pagePath);
+                    sw2.WriteLine(html);
                     sw2.Close();   
                 }
                 
@@ -230,29 +230,29 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
 
                 for (int i = 0; i < ada6.Fill(ds6, "aa"); i++)
                 {
-                    String str13 = TextBox3.Text;
-                    str13 = str13.Replace("E_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_name"].ToString()) + "");
-                    str13 = str13.Replace("E_infor", "" + ds6.Tables["aa"].Rows[i]["shop_infor"].ToString() + "");
-                    str13 = str13.Replace("E_pic", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_pic"].ToString()) + "");
-                    str13 = str13.Replace("E_money", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_money"].ToString()) + "");
-                    str13 = str13.Replace("E_place", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_place"].ToString()) + "");
-                    str13 = str13.Replace("E_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_time"].ToString()) + "");
-                    str13 = str13.Replace("E_end_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_end_time"].ToString()) + "");
-                    str13 = str13.Replace("E_seller_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_name"].ToString()) + "");
-                    str13 = str13.Replace("E_seller_qq", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_qq"].ToString()) + "");
-                    str13 = str13.Replace("E_seller_phone", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_phone"].ToString()) + "");
-                    str13 = str13.Replace("E_seller_enmail", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_email"].ToString()) + "");
-                    str13 = str13.Replace("E_classname", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    String html = TextBox3.Text;
+                    html = html.Replace("E_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_name"].ToString()) + "");
+                    html = html.Replace("E_infor", "" + ds6.Tables["aa"].Rows[i]["shop_infor"].ToString() + "");
+                    html = html.Replace("E_pic", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_pic"].ToString()) + "");
+                    html = html.Replace("E_money", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_money"].ToString()) + "");
+                    html = html.Replace("E_place", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_place"].ToString()) + "");
+                    html = html.Replace("E_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_time"].ToString()) + "");
+                    html = html.Replace("E_end_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_end_time"].ToString()) + "");
+                    html = html.Replace("E_seller_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_name"].ToString()) + "");
+                    html = html.Replace("E_seller_qq", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_qq"].ToString()) + "");
+                    html = html.Replace("E_seller_phone", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_phone"].ToString()) + "");
+                    html = html.Replace("E_seller_enmail", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_email"].ToString()) + "");
+                    html = html.Replace("E_classname", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
 
 
 
 
                     DateTime dt1 = DateTime.Parse(ds6.Tables["aa"].Rows[i]["shop_time"].ToString());
-                    String str14 = dt1.ToString("yyyyMMddHHmmss");
-                    String str15 = ds6.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + str14 + ".html";
+                    String pageName = dt1.ToString("yyyyMMddHHmmss");
+                    String pagePath = ds6.Tables["aa"].Rows[i]["bigclassname"].ToString() + "/" + pageName + ".html";
 
-                    System.IO.StreamWriter sw3 = System.IO.File.CreateText(Server.MapPath("../shops/") + str15);
-                    sw3.WriteLine(str13);
+                    System.IO.StreamWriter sw3 = System.IO.File.CreateText(Server.MapPath("../shops/") + pagePath);
+                    sw3.WriteLine(html);
                     sw3.Close();   
                 }
 
