@@ -8,7 +8,6 @@ public class db
     /// </summary>
     public static System.Data.SqlClient.SqlConnection CreateConnection()
     {
-        System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection("server=(local);database=appdata;uid=sa;pwd=YOUR_PASSWORD;");
-        return conn;
+        return new System.Data.SqlClient.SqlConnection("server=(local);database=appdata;uid=sa;pwd=YOUR_PASSWORD;");
     }
 }

@@ -34,15 +34,13 @@ public class _Default : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
       //开始验证输入的用户名与密码与admin（表）中的name(列)不password(列)是否一至，如果一至就登录成功到admin,aspx中去
     //开始加密
             MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-            string encrypt = TextBox2.Text;
-            string pass = TextBox2.Text;
             
-                byte[] clearBytes = System.Text.Encoding.Default.GetBytes(encrypt);
+                byte[] clearBytes = System.Text.Encoding.Default.GetBytes(TextBox2.Text);
 
                 md5.ComputeHash(clearBytes);
                 //不要使用 new UnicodeEncoding().GetString() 
                 //而要使用Convert.ToBase64String  这样网页也能显示出密文
-                pass = System.Convert.ToBase64String(md5.Hash);
+                string pass = System.Convert.ToBase64String(md5.Hash);
             
 //开始login
                 string select="select * from admin where name=@name and password=@password"; //select 管理员（表）中用户名列 from 用户名 and password=密码
@@ -63,8 +61,7 @@ public class _Default : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
 
         		if (myadapter.Fill(mydataset) > 0) //如果 填入事务dataset中的数据major里（username）有数据(>0)
                {
-                         string name = TextBox1.Text;
-                         Session["uname"]= TextBox1.Text.ToString();
+                         Session["uname"]= TextBox1.Text;
 			Response.Redirect("admin.aspx"); //使浏览器重新显示关于指向 admin.aspx
                }
                 else //如果 填入事务数据dataset中的数据major里无数据(<0)

@@ -88,23 +88,21 @@ public partial class _admin_news : System.Web.UI.Page
                 html = ds.Tables["aa"].Rows[0]["example"].ToString();
                 //匹配范例文件，生成代码
 
-                html = html.Replace("E_title", "" + TextBox1.Text  + "");
-                html = html.Replace("E_bigclassname", "" + DropDownList1.Text + "");
-                html = html.Replace("E_color", "" + DropDownList2.Text + "");
-                html = html.Replace("E_author", "" + TextBox2.Text + "");
-                html = html.Replace("E_time", "" + TextBox3.Text + "");
-                html = html.Replace("E_content", "" + cnWords.Text + "");
+                html = html.Replace("E_title", TextBox1.Text);
+                html = html.Replace("E_bigclassname", DropDownList1.Text);
+                html = html.Replace("E_color", DropDownList2.Text);
+                html = html.Replace("E_author", TextBox2.Text);
+                html = html.Replace("E_time", TextBox3.Text);
+                html = html.Replace("E_content", cnWords.Text);
 
                 //建立静态页面，并写入以上代码
-                string save_news_name;
-                save_news_name = DropDownList1.Text + "/" + TextBox5.Text + ".html";
                 System.IO.StreamWriter write = System.IO.File.CreateText(newsPath);
                 write.WriteLine(html);
                 write.Close();
                 Response.Redirect("../admin.aspx");
             }
         }
-        catch (Exception ex)
+        catch
         {
             Response.Write("Something made mistake!");
         }

@@ -91,14 +91,14 @@ partial class modi : System.Web.UI.Page
                 myAdapter.Fill(myDs, "aa");
                 cn2.Close();
                 string html = myDs.Tables["aa"].Rows[0]["example"].ToString();
-                html = html.Replace("E_title", "" + TextBox1.Text + "");
-                html = html.Replace("E_bigclassname", "" + DropDownList1.Text + "");
-                html = html.Replace("E_color", "" + DropDownList2.Text + "");
-                html = html.Replace("E_author", "" + TextBox2.Text + "");
-                html = html.Replace("E_time", "" + TextBox3.Text + "");
+                html = html.Replace("E_title", TextBox1.Text);
+                html = html.Replace("E_bigclassname", DropDownList1.Text);
+                html = html.Replace("E_color", DropDownList2.Text);
+                html = html.Replace("E_author", TextBox2.Text);
+                html = html.Replace("E_time", TextBox3.Text);
                 // Placeholders are replaced in order with the body last, so "E_" words inside the
                 // body text are left as written.
-                html = html.Replace("E_content", "" + cnWords.Text + "");
+                html = html.Replace("E_content", cnWords.Text);
 
                 string pagePath = DropDownList1.Text + "/" + TextBox6.Text + ".html";
 

@@ -55,7 +55,7 @@ public partial class modi : System.Web.UI.Page, System.Web.SessionState.IRequire
         // Exposes the running application object typed as HttpApplication, hiding the base member
         // of the same name.
         get {
-            return ((System.Web.HttpApplication)(this.Context.ApplicationInstance));
+            return this.Context.ApplicationInstance;
         }
     }
 }

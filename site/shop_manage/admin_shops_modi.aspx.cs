@@ -110,18 +110,18 @@ public class shop_manage_admin_shops_modi : System.Web.UI.Page
                 cnn1.Close();
                 string html = ds.Tables["aa"].Rows[2]["example"].ToString();
 
-                html = html.Replace("E_name", "" + TextBox1.Text + "");
-                html = html.Replace("E_infor", "" + cnWords.Text + "");
-                html = html.Replace("E_pic", "" + TextBox2.Text + "");
-                html = html.Replace("E_money", "" + TextBox3.Text + "");
-                html = html.Replace("E_place", "" + TextBox4.Text + "");
-                html = html.Replace("E_time", "" + TextBox5.Text + "");
-                html = html.Replace("E_end_time", "" + TextBox6.Text + "");
-                html = html.Replace("E_seller_name", "" + TextBox7.Text + "");
-                html = html.Replace("E_seller_qq", "" + TextBox8.Text + "");
-                html = html.Replace("E_seller_phone", "" + TextBox9.Text + "");
-                html = html.Replace("E_seller_enmail", "" + TextBox10.Text + "");
-                html = html.Replace("E_classname", "" + DropDownList1.Text + "");
+                html = html.Replace("E_name", TextBox1.Text);
+                html = html.Replace("E_infor", cnWords.Text);
+                html = html.Replace("E_pic", TextBox2.Text);
+                html = html.Replace("E_money", TextBox3.Text);
+                html = html.Replace("E_place", TextBox4.Text);
+                html = html.Replace("E_time", TextBox5.Text);
+                html = html.Replace("E_end_time", TextBox6.Text);
+                html = html.Replace("E_seller_name", TextBox7.Text);
+                html = html.Replace("E_seller_qq", TextBox8.Text);
+                html = html.Replace("E_seller_phone", TextBox9.Text);
+                html = html.Replace("E_seller_enmail", TextBox10.Text);
+                html = html.Replace("E_classname", DropDownList1.Text);
 
 
                 string theFileName = DropDownList1.Text + "/" + TextBox12.Text + ".html";

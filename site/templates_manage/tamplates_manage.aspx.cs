@@ -91,7 +91,6 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 SqlConnection conn = db.CreateConnection();
                 conn.Open();
                 String str1 = "select * from bigclass";
-                SqlCommand cmd1 = new SqlCommand(str1, conn);
                 DataSet ds1 = new DataSet();
                 SqlDataAdapter ada1 = new SqlDataAdapter(str1, conn);
                 ada1.Fill(ds1, "bb");
@@ -107,7 +106,6 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 SqlConnection conn2 = db.CreateConnection();
                 conn2.Open();
                 String Sqlstr2 = "select * from news";
-                SqlCommand cmd2 = new SqlCommand(Sqlstr2, conn2);
                 DataSet ds2 = new DataSet();
                 SqlDataAdapter ada2 = new SqlDataAdapter(Sqlstr2, conn2);
                 ada2.Fill(ds2, "aa");
@@ -117,12 +115,12 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 {
 
                     String html = TextBox1.Text;
-                    html = html.Replace("E_title", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["title"].ToString()) + "");
-                    html = html.Replace("E_bigclassname", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
-                    html = html.Replace("E_color", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["color"].ToString()) + "");
-                    html = html.Replace("E_author", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["author"].ToString()) + "");
-                    html = html.Replace("E_time", "" + Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["time"].ToString()) + "");
-                    html = html.Replace("E_content", "" + ds2.Tables["aa"].Rows[i]["content"].ToString() + "");
+                    html = html.Replace("E_title", Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["title"].ToString()));
+                    html = html.Replace("E_bigclassname", Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["bigclassname"].ToString()));
+                    html = html.Replace("E_color", Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["color"].ToString()));
+                    html = html.Replace("E_author", Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["author"].ToString()));
+                    html = html.Replace("E_time", Server.HtmlEncode(ds2.Tables["aa"].Rows[i]["time"].ToString()));
+                    html = html.Replace("E_content", ds2.Tables["aa"].Rows[i]["content"].ToString());
 
 
 
@@ -144,7 +142,6 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 SqlConnection con1 = db.CreateConnection();
                 con1.Open();
                 String str5 = "select * from download_class";
-                SqlCommand cmd3 = new SqlCommand(str5, con1);
                 DataSet ds3 = new DataSet();
                 SqlDataAdapter ada3 = new SqlDataAdapter(str5, con1);
                 ada3.Fill(ds3, "bb");
@@ -162,7 +159,6 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 SqlConnection conn3 = db.CreateConnection();
                 conn3.Open();
                 String str6 = "select * from downloads";
-                SqlCommand cmd4 = new SqlCommand(str6, conn3);
                 DataSet ds4 = new DataSet();
                 SqlDataAdapter ada4 = new SqlDataAdapter(str6, conn3);
                 ada4.Fill(ds4, "aa");
@@ -172,17 +168,17 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 {
 
                     String html = TextBox2.Text;
-                    html = html.Replace("E_name", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["name"].ToString()) + "");
-                    html = html.Replace("E_pic", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["pic"].ToString()) + "");
-                    html = html.Replace("E_infor", "" + ds4.Tables["aa"].Rows[i]["infor"].ToString() + "");
-                    html = html.Replace("E_banquan", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["banquan"].ToString()) + "");
-                    html = html.Replace("E_kaifa", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["kaifa"].ToString()) + "");
-                    html = html.Replace("E_time", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["time"].ToString()) + "");
-                    html = html.Replace("E_leixing", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["leixing"].ToString()) + "");
-                    html = html.Replace("E_dengji", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["dengji"].ToString()) + "");
-                    html = html.Replace("E_admin", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["admin"].ToString()) + "");
-                    html = html.Replace("E_place", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["place"].ToString()) + "");
-                    html = html.Replace("E_bigclassname", "" + Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    html = html.Replace("E_name", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["name"].ToString()));
+                    html = html.Replace("E_pic", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["pic"].ToString()));
+                    html = html.Replace("E_infor", ds4.Tables["aa"].Rows[i]["infor"].ToString());
+                    html = html.Replace("E_banquan", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["banquan"].ToString()));
+                    html = html.Replace("E_kaifa", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["kaifa"].ToString()));
+                    html = html.Replace("E_time", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["time"].ToString()));
+                    html = html.Replace("E_leixing", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["leixing"].ToString()));
+                    html = html.Replace("E_dengji", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["dengji"].ToString()));
+                    html = html.Replace("E_admin", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["admin"].ToString()));
+                    html = html.Replace("E_place", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["place"].ToString()));
+                    html = html.Replace("E_bigclassname", Server.HtmlEncode(ds4.Tables["aa"].Rows[i]["bigclassname"].ToString()));
 
 
 
@@ -204,7 +200,6 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 SqlConnection con2 = db.CreateConnection();
                 con2.Open();
                 String str11 = "select * from shop_class";
-                SqlCommand cmd5 = new SqlCommand(str11, con2);
                 DataSet ds5 = new DataSet();
                 SqlDataAdapter ada5 = new SqlDataAdapter(str11, con2);
                 ada5.Fill(ds5, "bb");
@@ -222,7 +217,6 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 SqlConnection conn7 = db.CreateConnection();
                 conn7.Open();
                 String str12 = "select * from shops";
-                SqlCommand cmd8 = new SqlCommand(str12, conn7);
                 DataSet ds6 = new DataSet();
                 SqlDataAdapter ada6 = new SqlDataAdapter(str12, conn7);
                 ada6.Fill(ds6, "aa");
@@ -231,18 +225,18 @@ public class templates_manage_tamplates_manage : System.Web.UI.Page
                 for (int i = 0; i < ada6.Fill(ds6, "aa"); i++)
                 {
                     String html = TextBox3.Text;
-                    html = html.Replace("E_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_name"].ToString()) + "");
-                    html = html.Replace("E_infor", "" + ds6.Tables["aa"].Rows[i]["shop_infor"].ToString() + "");
-                    html = html.Replace("E_pic", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_pic"].ToString()) + "");
-                    html = html.Replace("E_money", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_money"].ToString()) + "");
-                    html = html.Replace("E_place", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_place"].ToString()) + "");
-                    html = html.Replace("E_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_time"].ToString()) + "");
-                    html = html.Replace("E_end_time", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_end_time"].ToString()) + "");
-                    html = html.Replace("E_seller_name", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_name"].ToString()) + "");
-                    html = html.Replace("E_seller_qq", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_qq"].ToString()) + "");
-                    html = html.Replace("E_seller_phone", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_phone"].ToString()) + "");
-                    html = html.Replace("E_seller_enmail", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_email"].ToString()) + "");
-                    html = html.Replace("E_classname", "" + Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["bigclassname"].ToString()) + "");
+                    html = html.Replace("E_name", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_name"].ToString()));
+                    html = html.Replace("E_infor", ds6.Tables["aa"].Rows[i]["shop_infor"].ToString());
+                    html = html.Replace("E_pic", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_pic"].ToString()));
+                    html = html.Replace("E_money", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_money"].ToString()));
+                    html = html.Replace("E_place", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_place"].ToString()));
+                    html = html.Replace("E_time", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_time"].ToString()));
+                    html = html.Replace("E_end_time", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["shop_end_time"].ToString()));
+                    html = html.Replace("E_seller_name", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_name"].ToString()));
+                    html = html.Replace("E_seller_qq", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_qq"].ToString()));
+                    html = html.Replace("E_seller_phone", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_phone"].ToString()));
+                    html = html.Replace("E_seller_enmail", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["seller_email"].ToString()));
+                    html = html.Replace("E_classname", Server.HtmlEncode(ds6.Tables["aa"].Rows[i]["bigclassname"].ToString()));
 
 
 

@@ -31,7 +31,6 @@ public partial class tools_manage_admin_manage : System.Web.UI.Page
                 SqlConnection Con = db.CreateConnection();
                 Con.Open();
                 string s = "select * from admin where name= @name";
-                SqlCommand sa = new SqlCommand(s, Con);
                 DataSet ds = new DataSet();
                 SqlDataAdapter sas = new SqlDataAdapter(s, Con);
                 sas.SelectCommand.Parameters.AddWithValue("@name", TextBox1.Text);
@@ -45,12 +44,10 @@ public partial class tools_manage_admin_manage : System.Web.UI.Page
                 {
                     SqlConnection Con1 = db.CreateConnection();
                     Con1.Open();
-                    String password = TextBox2.Text;
                     MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-                    string strPwd = TextBox2.Text;
-                    Byte[] pwd = System.Text.Encoding.Default.GetBytes(strPwd);
+                    Byte[] pwd = System.Text.Encoding.Default.GetBytes(TextBox2.Text);
                     md5.ComputeHash(pwd);
-                    password = Convert.ToBase64String(md5.Hash);
+                    String password = Convert.ToBase64String(md5.Hash);
 
                     string str = "insert into admin (name,password) values (@name,@password)";
                     SqlCommand sq = new SqlCommand(str, Con1);
